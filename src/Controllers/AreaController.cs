@@ -1,0 +1,151 @@
+using CMSCustomer.Models;
+using PagedList;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+
+namespace CMSCustomer.Controllers
+{
+    public class AreaController : Controller
+    {
+        private SystemDBContext _DBContext = new SystemDBContext();
+
+        public ActionResult Index(int? page)
+        {
+            var source = _DBContext.Areas.Select((Area i) => i).ToList();
+            int num = 10;
+            int num2 = page ?? 1;
+            return View(source.ToPagedList(num2, num));
+        }
+
+        public ActionResult Create()
+        {
+            var source = from i in _DBContext.Nationals
+                         select i;
+            List<SelectListItem> list = new List<SelectListItem>();
+            list.Add(new SelectListItem
+            {
+                Text = "-- Select National --",
+                Value = "0",
+                Selected = true
+            });
+            foreach (National item in source)
+            {
+                list.Add(new SelectListItem
+                {
+                    Text = item.Name,
+                    Value = item.ID.ToString()
+                });
+            }
+            ViewBag.Select_National = list;
+            return View();
+        }
+
+        [HttpPost]
+        [ValidateInput(false)]
+        public ActionResult Create(Area area, int National_ID, FormCollection collection)
+        {
+            try
+            {
+                if (string.IsNullOrEmpty(collection["Name_Input"]))
+                {
+                    base.ModelState.AddModelError("Name", "Chưa nhập khu vực");
+                }
+                if (!string.IsNullOrEmpty(collection["Name_Input"]) && collection["Name_Input"].Length > 225)
+                {
+                    base.ModelState.AddModelError("Name", "Nhập quá giới hạn ký tự 225");
+                }
+                if (National_ID <= 0)
+                {
+                    base.ModelState.AddModelError("National_ID", "Chưa chọn quốc gia");
+                }
+                if (base.ModelState.IsValid)
+                {
+                    area.Name = collection["Name_Input"];
+                    area.National_ID = National_ID;
+                    _DBContext.Areas.Add(area);
+                    _DBContext.SaveChanges();
+                    return RedirectToAction("Index");
+                }
+            }
+            catch (Exception ex)
+            {
+                string path = AppDomain.CurrentDomain.BaseDirectory+ "Content\\log\\logErrors.txt";
+                StreamWriter streamWriter = new StreamWriter(path, append: true);
+                streamWriter.WriteLine(DateTime.Now.ToString() + " " + ex.Message + " " + ex.InnerException);
+                streamWriter.Close();
+            }
+            return Create();
+        }
+
+        public ActionResult Edit(int id = 0)
+        {
+            Area area = _DBContext.Areas.Find(id);
+            if (area == null)
+            {
+                return HttpNotFound();
+            }
+            var source = from i in _DBContext.Nationals
+                         select i;
+            List<SelectListItem> list = new List<SelectListItem>();
+            list.Add(new SelectListItem
+            {
+                Text = "--Vui lòng chọn--",
+                Value = "0",
+                Selected = ((area.National != null && area.National.ID > 0) ? false : true)
+            });
+            foreach (National item in source)
+            {
+                list.Add(new SelectListItem
+                {
+                    Text = item.Name,
+                    Value = item.ID.ToString(),
+                    Selected = ((area.National != null && area.National.ID == item.ID) ? true : false)
+                });
+            }
+            ViewBag.Select_National = list;
+            return View(area);
+        }
+
+        [HttpPost]
+        [ValidateInput(false)]
+        public ActionResult Edit(National national, string textarea_main_content, FormCollection collection)
+        {
+            if (base.ModelState.IsValid)
+            {
+                _DBContext.Entry(national).State = System.Data.EntityState.Modified;
+                national.Name = collection["Name_Input"];
+                _DBContext.SaveChanges();
+                return RedirectToAction("Index");
+            }
+            return Edit(national.ID);
+        }
+
+        public ActionResult Delete(int id = 0)
+        {
+            Area area = _DBContext.Areas.Find(id);
+            if (area == null)
+            {
+                return HttpNotFound();
+            }
+            return View(area);
+        }
+
+        [HttpPost]
+        [ActionName("Delete")]
+        public ActionResult DeleteConfirmed(int id)
+        {
+            if (base.ModelState.IsValid)
+            {
+                Area entity = _DBContext.Areas.Find(id);
+                _DBContext.Areas.Remove(entity);
+                _DBContext.SaveChanges();
+                return RedirectToAction("Index");
+            }
+            return DeleteConfirmed(id);
+        }
+    }
+}

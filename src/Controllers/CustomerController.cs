@@ -1,0 +1,141 @@
+using CMSCustomer.Models;
+using PagedList;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+
+namespace CMSCustomer.Controllers
+{
+    public partial class CustomerController : Controller
+    {
+        private SystemDBContext _DBContext = new SystemDBContext();
+
+        public ActionResult Index(int? page)
+        {
+            var source = _DBContext.Customers.Select((Customer i) => i).ToList();
+            int num = 10;
+            int num2 = page ?? 1;
+            return View(source.ToPagedList(num2, num));
+        }
+
+        public JsonResult LayNation_TheoContient(int Id)
+        {
+            var continients = _DBContext.Continents.Find(Id);
+            var source = _DBContext.Nationals.Where((National q) => continients.ID == Id 
+            && continients.ID == q.Continent_ID);
+            return base.Json(new SelectList(source.ToArray(), "ID", "Name"), JsonRequestBehavior.AllowGet);
+        }
+
+        public JsonResult LayKhuVuc_TheoQuocGia(int Id)
+        {
+            National quocgia = _DBContext.Nationals.Find(Id);
+            var source = _DBContext.Areas.Where((Area k) => quocgia.ID == Id 
+            && quocgia.ID == k.National_ID);
+            return base.Json(new SelectList(source.ToArray(), "ID", "Name"), JsonRequestBehavior.AllowGet);
+        }
+
+        public ActionResult Create()
+        {
+            var source = from i in _DBContext.Continents
+                         select i;
+            List<SelectListItem> list = new List<SelectListItem>();
+            list.Add(new SelectListItem
+            {
+                Text = "-- Chọn châu lục --",
+                Value = "0",
+                Selected = true
+            });
+            foreach (Continent item in source)
+            {
+                list.Add(new SelectListItem
+                {
+                    Text = item.Name,
+                    Value = item.ID.ToString()
+                });
+            }
+            ViewBag.Select_Contient = list;
+            var source2 = from i in _DBContext.TypeCustomers
+                          select i;
+            List<SelectListItem> list2 = new List<SelectListItem>();
+            list2.Add(new SelectListItem
+            {
+                Text = "-- Chọn Loại Khách Hàng --",
+                Value = "0",
+                Selected = true
+            });
+            foreach (TypeCustomer item2 in source2)
+            {
+                list2.Add(new SelectListItem
+                {
+                    Text = item2.Name,
+                    Value = item2.ID.ToString()
+                });
+            }
+            ViewBag.Select_TypeCustomer = list2;
+            return View();
+        }
+
+        [HttpPost]
+        [ValidateInput(false)]
+        public ActionResult Create(Customer customer,
+            DateTime Birth_Datetime,
+            int Area_ID,
+            int Type_Customer,
+            double Total_Money,
+            FormCollection collection)
+        {
+            if (base.ModelState.IsValid)
+            {
+                customer.Thumbnail = collection["Thumbnail_Input"];
+                customer.FirstName = collection["FirstName_Input"];
+                customer.LastName = collection["LastName_Input"];
+                customer.Birth = Birth_Datetime;
+                customer.Sexual = int.Parse(collection["Sexual_Radio"].ToString());
+                customer.Address = collection["Address_Input"];
+                customer.Phone = collection["Phone_Input"];
+                customer.Email = collection["Email_Input"];
+                customer.Hobbies = collection["Hobbies_Input"];
+                customer.Area_ID = Area_ID;
+                customer.Type_Customer = Type_Customer;
+                customer.Total_Money = Total_Money;
+                _DBContext.Customers.Add(customer);
+                _DBContext.SaveChanges();
+                return RedirectToAction("Index");
+            }
+            return Create();
+        }
+
+        [HttpPost]
+        [ValidateInput(false)]
+        public ActionResult Edit(
+            Customer customer,
+            DateTime Birth_Datetime,
+            int Area_ID,
+            int Type_Customer,
+            double Total_Money,
+            FormCollection collection)
+        {
+            if (base.ModelState.IsValid)
+            {
+                _DBContext.Entry(customer).State = System.Data.EntityState.Modified;
+                customer.Thumbnail = collection["Thumbnail_Input"];
+                customer.FirstName = collection["FirstName_Input"];
+                customer.LastName = collection["LastName_Input"];
+                customer.Birth = DateTime.ParseExact(collection["Birth_Datetime"], "dd/MM/yyyy", null);
+                customer.Sexual = int.Parse(collection["Sexual_Radio"].ToString());
+                customer.Address = collection["Address_Input"];
+                customer.Phone = collection["Phone_Input"];
+                customer.Email = collection["Email_Input"];
+                customer.Hobbies = collection["Hobbies_Input"];
+                customer.Area_ID = Area_ID;
+                customer.Type_Customer = Type_Customer;
+                customer.Total_Money = Total_Money;
+                _DBContext.SaveChanges();
+                return RedirectToAction("Index");
+            }
+            return Edit(customer.ID);
+        }
+    }
+}
