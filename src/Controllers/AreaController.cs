@@ -116,7 +116,7 @@ namespace CMSCustomer.Controllers
         {
             if (base.ModelState.IsValid)
             {
-                _DBContext.Entry(national).State = System.Data.EntityState.Modified;
+                _DBContext.Entry(national).State = System.Data.Entity.EntityState.Modified;
                 national.Name = collection["Name_Input"];
                 _DBContext.SaveChanges();
                 return RedirectToAction("Index");

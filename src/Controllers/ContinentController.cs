@@ -75,7 +75,7 @@ namespace CMSCustomer.Controllers
         {
             if (base.ModelState.IsValid)
             {
-                _DBContext.Entry(continent).State = System.Data.EntityState.Modified;
+                _DBContext.Entry(continent).State = System.Data.Entity.EntityState.Modified;
                 continent.Name = collection["Name_Input"];
                 continent.Thumbnail = collection["Thumbnail_Input"];
                 _DBContext.SaveChanges();

@@ -107,6 +107,17 @@ namespace CMSCustomer.Controllers
             return Create();
         }
 
+        public ActionResult Edit(int id = 0)
+        {
+            Customer customer = _DBContext.Customers.Find(id);
+            if (customer == null)
+            {
+                return HttpNotFound();
+            }
+            Create();
+            return View(customer);
+        }
+
         [HttpPost]
         [ValidateInput(false)]
         public ActionResult Edit(
@@ -119,7 +130,7 @@ namespace CMSCustomer.Controllers
         {
             if (base.ModelState.IsValid)
             {
-                _DBContext.Entry(customer).State = System.Data.EntityState.Modified;
+                _DBContext.Entry(customer).State = System.Data.Entity.EntityState.Modified;
                 customer.Thumbnail = collection["Thumbnail_Input"];
                 customer.FirstName = collection["FirstName_Input"];
                 customer.LastName = collection["LastName_Input"];

@@ -9,7 +9,6 @@ using System.Net.Mail;
 using CMSCustomer.Models;
 using System.Web.Security;
 using PagedList;
-using WebMatrix.WebData;
 using System.Data.Entity.Validation;
 using System.Security.Principal;
 

@@ -8,7 +8,6 @@ using System.Net.Mail;
 using CMSCustomer.Models;
 using System.Web.Security;
 using PagedList;
-using WebMatrix.WebData;
 using System.Data.Entity.Validation;
 
 namespace CMSCustomer.Controllers
@@ -88,7 +87,7 @@ namespace CMSCustomer.Controllers
         {
             if (ModelState.IsValid)
             {
-                _DBContext.Entry(member).State = System.Data.EntityState.Modified;
+                _DBContext.Entry(member).State = System.Data.Entity.EntityState.Modified;
                 member.Thumbnail = collection["Thumbnail_Input"];
                 member.FirstName = collection["FirstName_Input"];
                 member.LastName = collection["LastName_Input"];

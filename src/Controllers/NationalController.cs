@@ -168,7 +168,7 @@ namespace CMSCustomer.Controllers
             if (ModelState.IsValid)
             {
 
-                _DBContext.Entry(national).State = System.Data.EntityState.Modified;
+                _DBContext.Entry(national).State = System.Data.Entity.EntityState.Modified;
 
                 national.Name = collection["Name_Input"];
                 national.Thumbnail = collection["Thumbnail_Input"];

@@ -172,6 +172,17 @@ namespace CMSCustomer.Controllers
                 return Create();
             }
         }
+        //Phương thức sửa
+        public ActionResult Edit(int id = 0)
+        {
+            var provider = _DBContext.Providers.Find(id);
+            if (provider == null)
+            {
+                return HttpNotFound();
+            }
+            Create();
+            return View(provider);
+        }
         //Phương thức cập nhật dữ liệu
         [HttpPost]
         [ValidateInput(false)]
@@ -179,7 +190,7 @@ namespace CMSCustomer.Controllers
         {
             if (ModelState.IsValid)
             {
-                _DBContext.Entry(provider).State = System.Data.EntityState.Modified;
+                _DBContext.Entry(provider).State = System.Data.Entity.EntityState.Modified;
                 //Thư viện
                 Lib function_core = new Lib();
                 //Lấy mã thư mục hiện có từ form

@@ -58,7 +58,7 @@ namespace CMSCustomer.Controllers
         {
             if (ModelState.IsValid)
             {                
-                _DBContext.Entry(typecustomer).State = System.Data.EntityState.Modified;
+                _DBContext.Entry(typecustomer).State = System.Data.Entity.EntityState.Modified;
                 typecustomer.Name = collection["Name_Input"];
                 typecustomer.Thumbnail = collection["Thumbnail_Input"];
                 _DBContext.SaveChanges();

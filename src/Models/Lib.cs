@@ -1,0 +1,45 @@
+using System;
+using System.Globalization;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace CMSCustomer.Models
+{
+    /// <summary>
+    /// Shared helpers of the controllers: the password hash and the Vietnamese-to-ASCII conversion.
+    /// </summary>
+    public class Lib
+    {
+        // Băm một chiều (SHA-256, hex); cùng chuỗi luôn cho cùng kết quả
+        public string EncryptText(string text, bool useHashing)
+        {
+            if (!useHashing)
+            {
+                return text;
+            }
+            using (SHA256 sha = SHA256.Create())
+            {
+                byte[] hash = sha.ComputeHash(Encoding.UTF8.GetBytes(text));
+                return BitConverter.ToString(hash).Replace("-", "").ToLowerInvariant();
+            }
+        }
+
+        // Bỏ dấu tiếng Việt (đ thành d), giữ nguyên các ký tự khác
+        public string ConvertVNtoEN(string text)
+        {
+            if (text == null)
+            {
+                return null;
+            }
+            StringBuilder sb = new StringBuilder();
+            foreach (char c in text.Normalize(NormalizationForm.FormD))
+            {
+                if (CharUnicodeInfo.GetUnicodeCategory(c) != UnicodeCategory.NonSpacingMark)
+                {
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString().Normalize(NormalizationForm.FormC).Replace('đ', 'd').Replace('Đ', 'D');
+        }
+    }
+}
