@@ -112,16 +112,16 @@ namespace CMSCustomer.Controllers
 
         [HttpPost]
         [ValidateInput(false)]
-        public ActionResult Edit(National national, string textarea_main_content, FormCollection collection)
+        public ActionResult Edit(Area area, string textarea_main_content, FormCollection collection)
         {
             if (base.ModelState.IsValid)
             {
-                _DBContext.Entry(national).State = System.Data.Entity.EntityState.Modified;
-                national.Name = collection["Name_Input"];
+                _DBContext.Entry(area).State = System.Data.Entity.EntityState.Modified;
+                area.Name = collection["Name_Input"];
                 _DBContext.SaveChanges();
                 return RedirectToAction("Index");
             }
-            return Edit(national.ID);
+            return Edit(area.ID);
         }
 
         public ActionResult Delete(int id = 0)

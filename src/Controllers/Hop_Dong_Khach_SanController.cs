@@ -84,12 +84,15 @@ namespace CMSCustomer.Controllers
             if (!Directory.Exists(path_all))
             {
                 Directory.CreateDirectory(path_all);
-                var currentUserSID = WindowsIdentity.GetCurrent().User;
-                var currentUserIR = currentUserSID.Translate(typeof(NTAccount));
-                var dinfo = new DirectoryInfo(path_all);
-                var dSecurity = dinfo.GetAccessControl();
-                dSecurity.AddAccessRule(new FileSystemAccessRule(currentUserIR, FileSystemRights.Modify, AccessControlType.Allow));
-                dinfo.SetAccessControl(dSecurity);
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                {
+                    var currentUserSID = WindowsIdentity.GetCurrent().User;
+                    var currentUserIR = currentUserSID.Translate(typeof(NTAccount));
+                    var dinfo = new DirectoryInfo(path_all);
+                    var dSecurity = dinfo.GetAccessControl();
+                    dSecurity.AddAccessRule(new FileSystemAccessRule(currentUserIR, FileSystemRights.Modify, AccessControlType.Allow));
+                    dinfo.SetAccessControl(dSecurity);
+                }
 
                 Directory.CreateDirectory(path_all);
             }

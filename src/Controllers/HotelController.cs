@@ -281,13 +281,16 @@ namespace CMSCustomer.Controllers
                     {
                         Directory.CreateDirectory(path);
 
-                        // Cấp quyền sửa thư mục cho tài khoản đang chạy
-                        SecurityIdentifier sid1 = WindowsIdentity.GetCurrent().User;
-                        IdentityReference identity = sid1.Translate(typeof(NTAccount));
-                        DirectoryInfo info = new DirectoryInfo(path);
-                        DirectorySecurity dsecurity = info.GetAccessControl();
-                        dsecurity.AddAccessRule(new FileSystemAccessRule(identity, FileSystemRights.Modify, AccessControlType.Allow));
-                        info.SetAccessControl(dsecurity);
+                        if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                        {
+                            // Cấp quyền sửa thư mục cho tài khoản đang chạy
+                            SecurityIdentifier sid1 = WindowsIdentity.GetCurrent().User;
+                            IdentityReference identity = sid1.Translate(typeof(NTAccount));
+                            DirectoryInfo info = new DirectoryInfo(path);
+                            DirectorySecurity dsecurity = info.GetAccessControl();
+                            dsecurity.AddAccessRule(new FileSystemAccessRule(identity, FileSystemRights.Modify, AccessControlType.Allow));
+                            info.SetAccessControl(dsecurity);
+                        }
 
                         // Tạo thư mục ảnh mặc định cho thumbnail
                         Directory.CreateDirectory(path);
@@ -480,13 +483,16 @@ namespace CMSCustomer.Controllers
                 {
                     Directory.CreateDirectory(path_add);
 
-                    // Cấp quyền sửa thư mục cho tài khoản đang chạy
-                    SecurityIdentifier sid1 = WindowsIdentity.GetCurrent().User;
-                    IdentityReference identity = sid1.Translate(typeof(NTAccount));
-                    DirectoryInfo info = new DirectoryInfo(path_add);
-                    DirectorySecurity dsecurity = info.GetAccessControl();
-                    dsecurity.AddAccessRule(new FileSystemAccessRule(identity, FileSystemRights.Modify, AccessControlType.Allow));
-                    info.SetAccessControl(dsecurity);
+                    if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    {
+                        // Cấp quyền sửa thư mục cho tài khoản đang chạy
+                        SecurityIdentifier sid1 = WindowsIdentity.GetCurrent().User;
+                        IdentityReference identity = sid1.Translate(typeof(NTAccount));
+                        DirectoryInfo info = new DirectoryInfo(path_add);
+                        DirectorySecurity dsecurity = info.GetAccessControl();
+                        dsecurity.AddAccessRule(new FileSystemAccessRule(identity, FileSystemRights.Modify, AccessControlType.Allow));
+                        info.SetAccessControl(dsecurity);
+                    }
 
                     Directory.CreateDirectory(path_add);
                     foreach (string file in Request.Files)

@@ -114,14 +114,17 @@ namespace CMSCustomer.Controllers
                 if (!Directory.Exists(targetFolder))
                 {
                     Directory.CreateDirectory(targetFolder);
-                    //Thiết lập quyền sửa đổi cho tài khoản hiện tại vào thư mục
-                    var sid = System.Security.Principal.WindowsIdentity.GetCurrent().User;
-                    var account = (System.Security.Principal.NTAccount)sid.Translate(typeof(System.Security.Principal.NTAccount));
-
-                    DirectoryInfo dInfo = new DirectoryInfo(targetFolder);
-                    var dSecurity = dInfo.GetAccessControl();
-                    dSecurity.AddAccessRule(new System.Security.AccessControl.FileSystemAccessRule(account, System.Security.AccessControl.FileSystemRights.Modify, System.Security.AccessControl.AccessControlType.Allow));
-                    dInfo.SetAccessControl(dSecurity);
+                    if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    {
+                        //Thiết lập quyền sửa đổi cho tài khoản hiện tại vào thư mục
+                        var sid = System.Security.Principal.WindowsIdentity.GetCurrent().User;
+                        var account = (System.Security.Principal.NTAccount)sid.Translate(typeof(System.Security.Principal.NTAccount));
+    
+                        DirectoryInfo dInfo = new DirectoryInfo(targetFolder);
+                        var dSecurity = dInfo.GetAccessControl();
+                        dSecurity.AddAccessRule(new System.Security.AccessControl.FileSystemAccessRule(account, System.Security.AccessControl.FileSystemRights.Modify, System.Security.AccessControl.AccessControlType.Allow));
+                        dInfo.SetAccessControl(dSecurity);
+                    }
                     //Tạo thư mục nếu nó chưa tồn tại
                     System.IO.Directory.CreateDirectory(targetFolder);
                     foreach (var file_source in Browser_Thumbnail)

@@ -74,12 +74,15 @@ namespace CMSCustomer.Controllers
                 if (!Directory.Exists(path))
                 {
                     System.IO.Directory.CreateDirectory(path);
-                    SecurityIdentifier sid = System.Security.Principal.WindowsIdentity.GetCurrent().User;
-                    IdentityReference identity = sid.Translate(typeof(NTAccount));
-                    DirectoryInfo dInfo = new DirectoryInfo(path);
-                    DirectorySecurity dSecurity = dInfo.GetAccessControl();
-                    dSecurity.AddAccessRule(new FileSystemAccessRule(identity, FileSystemRights.Modify, AccessControlType.Allow));
-                    dInfo.SetAccessControl(dSecurity);
+                    if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    {
+                        SecurityIdentifier sid = System.Security.Principal.WindowsIdentity.GetCurrent().User;
+                        IdentityReference identity = sid.Translate(typeof(NTAccount));
+                        DirectoryInfo dInfo = new DirectoryInfo(path);
+                        DirectorySecurity dSecurity = dInfo.GetAccessControl();
+                        dSecurity.AddAccessRule(new FileSystemAccessRule(identity, FileSystemRights.Modify, AccessControlType.Allow));
+                        dInfo.SetAccessControl(dSecurity);
+                    }
                     System.IO.Directory.CreateDirectory(path);
                     foreach (HttpPostedFileBase thumbnail in Browser_Thumbnail)
                     {
@@ -189,12 +192,15 @@ namespace CMSCustomer.Controllers
                 if (!Directory.Exists(path))
                 {
                     System.IO.Directory.CreateDirectory(path);
-                    SecurityIdentifier sid = System.Security.Principal.WindowsIdentity.GetCurrent().User;
-                    IdentityReference identity = sid.Translate(typeof(NTAccount));
-                    DirectoryInfo dInfo = new DirectoryInfo(path);
-                    DirectorySecurity dSecurity = dInfo.GetAccessControl();
-                    dSecurity.AddAccessRule(new FileSystemAccessRule(identity, FileSystemRights.Modify, AccessControlType.Allow));
-                    dInfo.SetAccessControl(dSecurity);
+                    if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    {
+                        SecurityIdentifier sid = System.Security.Principal.WindowsIdentity.GetCurrent().User;
+                        IdentityReference identity = sid.Translate(typeof(NTAccount));
+                        DirectoryInfo dInfo = new DirectoryInfo(path);
+                        DirectorySecurity dSecurity = dInfo.GetAccessControl();
+                        dSecurity.AddAccessRule(new FileSystemAccessRule(identity, FileSystemRights.Modify, AccessControlType.Allow));
+                        dInfo.SetAccessControl(dSecurity);
+                    }
                     System.IO.Directory.CreateDirectory(path);
                     foreach (HttpPostedFileBase thumbnail in Browser_Thumbnail)
                     {
