@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Text;
 
 namespace CMSCustomer.Tests
@@ -30,13 +31,18 @@ namespace CMSCustomer.Tests
             return Read(client.PostAsync(path, new FormUrlEncodedContent(fields)).Result);
         }
 
-        // files: field name, file name, content, in threes
+        // files: field name, file name, text content, in threes
         public string Upload(string path, string[] nameValues, params object[] files)
         {
             var content = new MultipartFormDataContent();
             for (int i = 0; i < nameValues.Length; i += 2) content.Add(new StringContent(nameValues[i + 1], Encoding.UTF8), nameValues[i]);
             for (int i = 0; i < files.Length; i += 3)
-                content.Add(new ByteArrayContent(files[i + 2] as byte[] ?? Encoding.UTF8.GetBytes((string)files[i + 2])), (string)files[i], (string)files[i + 1]);
+            {
+                // an empty file name is what a browser sends for a file input left empty
+                var part = new ByteArrayContent(Encoding.UTF8.GetBytes((string)files[i + 2]));
+                part.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data") { Name = "\"" + files[i] + "\"", FileName = "\"" + files[i + 1] + "\"" };
+                content.Add(part);
+            }
             return Read(client.PostAsync(path, content).Result);
         }
 
