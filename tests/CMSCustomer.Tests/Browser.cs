@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
+using System.Web;
 
 namespace CMSCustomer.Tests
 {
@@ -31,18 +32,19 @@ namespace CMSCustomer.Tests
             return Read(client.PostAsync(path, new FormUrlEncodedContent(fields)).Result);
         }
 
+        // Posts a multipart form as a browser writes it (UTF-8 names, a type from the file name, an empty name for an empty file input).
         // files: field name, file name, text content, in threes
-        public string Upload(string path, string[] nameValues, params object[] files)
+        public string Upload(string path, string[] nameValues, params string[] files)
         {
-            var content = new MultipartFormDataContent();
-            for (int i = 0; i < nameValues.Length; i += 2) content.Add(new StringContent(nameValues[i + 1], Encoding.UTF8), nameValues[i]);
+            string boundary = "----form" + Guid.NewGuid().ToString("N");
+            var body = new StringBuilder();
+            for (int i = 0; i < nameValues.Length; i += 2)
+                body.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + nameValues[i] + "\"\r\n\r\n" + nameValues[i + 1] + "\r\n");
             for (int i = 0; i < files.Length; i += 3)
-            {
-                // an empty file name is what a browser sends for a file input left empty
-                var part = new ByteArrayContent(Encoding.UTF8.GetBytes((string)files[i + 2]));
-                part.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data") { Name = "\"" + files[i] + "\"", FileName = "\"" + files[i + 1] + "\"" };
-                content.Add(part);
-            }
+                body.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + files[i] + "\"; filename=\"" + files[i + 1] + "\"\r\nContent-Type: "
+                    + (files[i + 1] == "" ? "application/octet-stream" : MimeMapping.GetMimeMapping(files[i + 1])) + "\r\n\r\n" + files[i + 2] + "\r\n");
+            var content = new ByteArrayContent(Encoding.UTF8.GetBytes(body.Append("--" + boundary + "--\r\n").ToString()));
+            content.Headers.ContentType = MediaTypeHeaderValue.Parse("multipart/form-data; boundary=" + boundary);
             return Read(client.PostAsync(path, content).Result);
         }
 
