@@ -8,6 +8,7 @@ WEB_ROOT=$(cd "${WEB_ROOT:-$(dirname "$0")/src}" && pwd)
 [ -f "$WEB_ROOT/App_Data/CMSCustomer.db" ] || sqlite3 "$WEB_ROOT/App_Data/CMSCustomer.db" < "$WEB_ROOT/App_Data/schema.sql"
 mkdir -p "$WEB_ROOT/Content/log"
 RUN_DIR=$(mktemp -d /tmp/cmscustomer-nginx.XXXXXX)
+chmod 755 "$RUN_DIR"  # nginx's worker (nobody, when started as root) keeps request bodies over 16 KB in its temp folders here
 cat > "$RUN_DIR/nginx.conf" <<CONF
 daemon off;
 pid $RUN_DIR/nginx.pid;
