@@ -37,6 +37,10 @@ namespace CMSCustomer.Controllers
         public JsonResult LayNation_TheoContient(int Id)
         {
             var chauluc = _DBContext.Continents.Find(Id);
+            if (chauluc == null)
+            {
+                return Json(new SelectList(new National[0], "ID", "Name"), JsonRequestBehavior.AllowGet);
+            }
             var years = _DBContext.Nationals.Where(q => chauluc.ID == Id && chauluc.ID == q.Continent_ID);
             var selectYears = new SelectList(years.ToArray(), "ID", "Name");
             return Json(selectYears, JsonRequestBehavior.AllowGet);
@@ -45,6 +49,10 @@ namespace CMSCustomer.Controllers
         public JsonResult LayKhuVuc_TheoQuocGia(int Id)
         {
             var quocgia = _DBContext.Nationals.Find(Id);
+            if (quocgia == null)
+            {
+                return Json(new SelectList(new Area[0], "ID", "Name"), JsonRequestBehavior.AllowGet);
+            }
             var areas = _DBContext.Areas.Where(k => quocgia.ID == Id && quocgia.ID == k.National_ID);
             var selectAreas = new SelectList(areas.ToArray(), "ID", "Name");
             return Json(selectAreas, JsonRequestBehavior.AllowGet);
@@ -53,6 +61,10 @@ namespace CMSCustomer.Controllers
         public JsonResult LayKhachSan_TheoKhuVuc(int Id)
         {
             var area = _DBContext.Areas.Find(Id);
+            if (area == null)
+            {
+                return Json(new SelectList(new Hotel[0], "ID", "Name"), JsonRequestBehavior.AllowGet);
+            }
             var hotels = _DBContext.Hotels.Where(ks => area.ID == Id && area.ID == ks.Area_ID);
             var selectHotels = new SelectList(hotels.ToArray(), "ID", "Name");
             return Json(selectHotels, JsonRequestBehavior.AllowGet);
@@ -98,14 +110,14 @@ namespace CMSCustomer.Controllers
             }
             foreach (var file in tap_tin_file)
             {
-                if (file != null && file.ContentLength > 0)
+                if (file != null && file.ContentLength > 0 && Lib.LaTepHopDong(file.FileName))
                 {
                     //code file
                     var root_path = Server.MapPath("~/File/Manager/" + Get_ID_Provider + "/Hop-Dong/");
                     var name_file_upload_no_date = "";
-                    name_file_upload_no_date = Path.GetFileNameWithoutExtension(tap_tin_file.FirstOrDefault().FileName);
+                    name_file_upload_no_date = Path.GetFileNameWithoutExtension(file.FileName);
                     string time_name = DateTime.Now.ToString("ddMMyyyyhhmmss");
-                    string extension = Path.GetExtension(tap_tin_file.FirstOrDefault().FileName);
+                    string extension = Path.GetExtension(file.FileName);
                     var path_real = Server.MapPath("~/File/Manager/" + Get_ID_Provider + "/Hop-Dong/" + name_file_upload_no_date + "_" + time_name + extension);
                     Lib tv = new Lib();
                     string getname_vn_to_en = tv.ConvertVNtoEN(path_real);
@@ -113,7 +125,7 @@ namespace CMSCustomer.Controllers
 
                     var fullPath = "";
                     fullPath = Path.Combine(root_path, getname_vn_to_en);
-                    tap_tin_file.FirstOrDefault().SaveAs(fullPath);
+                    file.SaveAs(fullPath);
                     var fullSQL = "File/Manager/" + Get_ID_Provider + "/Hop-Dong/" + getname_vn_to_en2 + "_" + time_name + extension;
                     hop_dong_khach_san.Tap_Tin_Hop_Dong = fullSQL.ToString();
                 }
@@ -138,6 +150,15 @@ namespace CMSCustomer.Controllers
             _DBContext.SaveChanges();
 
             return RedirectToAction("Index");
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _DBContext.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

@@ -44,12 +44,20 @@ namespace CMSCustomer.Controllers
         public JsonResult LayNation_TheoContient(int Id)
         {
             var chauluc = _DBContext.Continents.Find(Id);
+            if (chauluc == null)
+            {
+                return Json(new SelectList(new National[0], "ID", "Name"), JsonRequestBehavior.AllowGet);
+            }
             var quocgia = _DBContext.Nationals.Where(q => chauluc.ID == Id && chauluc.ID == q.Continent_ID);
             return Json(new SelectList(quocgia.ToArray(), "ID", "Name"), JsonRequestBehavior.AllowGet);
         }
         public JsonResult LayKhuVuc_TheoQuocGia(int Id)
         {
             var quocgia = _DBContext.Nationals.Find(Id);
+            if (quocgia == null)
+            {
+                return Json(new SelectList(new Area[0], "ID", "Name"), JsonRequestBehavior.AllowGet);
+            }
             var khuvuc = _DBContext.Areas.Where(k => quocgia.ID == Id && quocgia.ID == k.National_ID);
             return Json(new SelectList(khuvuc.ToArray(), "ID", "Name"), JsonRequestBehavior.AllowGet);
         }
@@ -128,7 +136,7 @@ namespace CMSCustomer.Controllers
                 // Kiểm tra định dạng
                 if (!String.IsNullOrEmpty(collection["Phone_Input"]))
                 {
-                    if (!Regex.IsMatch(collection["Phone_Input"], @"[-+]?[0-9]*\.?[0-9]?[0-9]"))
+                    if (!Regex.IsMatch(collection["Phone_Input"], @"^[-+]?[0-9]*\.?[0-9]?[0-9]$"))
                     {
                         ModelState.AddModelError("Phone", "Phone không đúng định dạng.");
                     }
@@ -157,7 +165,7 @@ namespace CMSCustomer.Controllers
                 // Kiểm tra định dạng
                 if (!String.IsNullOrEmpty(collection["Fax_Input"]))
                 {
-                    if (!Regex.IsMatch(collection["Fax_Input"], @"[-+]?[0-9]*\.?[0-9]?[0-9]"))
+                    if (!Regex.IsMatch(collection["Fax_Input"], @"^[-+]?[0-9]*\.?[0-9]?[0-9]$"))
                     {
                         ModelState.AddModelError("Fax", "Phone không đúng định dạng.");
                     }
@@ -184,7 +192,7 @@ namespace CMSCustomer.Controllers
                 // Kiểm tra định dạng
                 if (!String.IsNullOrEmpty(collection["Mobile_Input"]))
                 {
-                    if (!Regex.IsMatch(collection["Mobile_Input"], @"[-+]?[0-9]*\.?[0-9]?[0-9]"))
+                    if (!Regex.IsMatch(collection["Mobile_Input"], @"^[-+]?[0-9]*\.?[0-9]?[0-9]$"))
                     {
                         ModelState.AddModelError("Mobile", "Mobile không đúng định dạng.");
                     }
@@ -198,7 +206,7 @@ namespace CMSCustomer.Controllers
                 // Kiểm tra định dạng
                 if (!String.IsNullOrEmpty(collection["VAT_Input"]))
                 {
-                    if (!Regex.IsMatch(collection["VAT_Input"], @"[-+]?[0-9]*\.?[0-9]?[0-9]"))
+                    if (!Regex.IsMatch(collection["VAT_Input"], @"^[-+]?[0-9]*\.?[0-9]?[0-9]$"))
                     {
                         ModelState.AddModelError("Number_VAT", "Mobile không đúng định dạng.");
                     }
@@ -238,7 +246,7 @@ namespace CMSCustomer.Controllers
                 // Kiểm tra định dạng
                 if (!String.IsNullOrEmpty(collection["TK_Input"]))
                 {
-                    if (!Regex.IsMatch(collection["TK_Input"], @"[-+]?[0-9]*\.?[0-9]?[0-9]"))
+                    if (!Regex.IsMatch(collection["TK_Input"], @"^[-+]?[0-9]*\.?[0-9]?[0-9]$"))
                     {
                         ModelState.AddModelError("Username_Bank", "Mobile không đúng định dạng.");
                     }
@@ -251,7 +259,7 @@ namespace CMSCustomer.Controllers
                 // Kiểm tra định dạng
                 if (!String.IsNullOrEmpty(collection["gia_thap_nhat"]))
                 {
-                    if (!Regex.IsMatch(collection["gia_thap_nhat"], @"[-+]?[0-9]*\.?[0-9]?[0-9]"))
+                    if (!Regex.IsMatch(collection["gia_thap_nhat"], @"^[-+]?[0-9]*\.?[0-9]?[0-9]$"))
                     {
                         ModelState.AddModelError("Lowest_Price", "Giá tiền không đúng định dạng.");
                     }
@@ -264,7 +272,7 @@ namespace CMSCustomer.Controllers
                 // Kiểm tra định dạng
                 if (!String.IsNullOrEmpty(collection["gia_cao_nhat"]))
                 {
-                    if (!Regex.IsMatch(collection["gia_cao_nhat"], @"[-+]?[0-9]*\.?[0-9]?[0-9]"))
+                    if (!Regex.IsMatch(collection["gia_cao_nhat"], @"^[-+]?[0-9]*\.?[0-9]?[0-9]$"))
                     {
                         ModelState.AddModelError("Best_Price", "Giá tiền không đúng định dạng.");
                     }
@@ -297,11 +305,11 @@ namespace CMSCustomer.Controllers
                         // 2. Luu anh thumbnail
                         foreach (var thumbnail in Browser_Thumbnail)
                         {
-                            if (thumbnail != null && thumbnail.ContentLength > 0)
+                            if (thumbnail != null && thumbnail.ContentLength > 0 && Lib.LaTepAnh(thumbnail.FileName))
                             {
                                 var path_img = Server.MapPath("~/File/Manager/" + pathname + "/");
                                 var fileName = "";
-                                fileName = Path.GetFileNameWithoutExtension(Browser_Thumbnail.FirstOrDefault().FileName);
+                                fileName = Path.GetFileNameWithoutExtension(thumbnail.FileName);
 
                                 double dung_luong_file = 0;
                                 // Lấy dung lượng file
@@ -312,12 +320,12 @@ namespace CMSCustomer.Controllers
                                 // Tạo tên thư mục, giờ tạo, phút tạo, giây tạo
                                 string gio_phut_giay = DateTime.Now.ToString("ddMMyyyyhhmmss");
                                 string ticks = DateTime.Now.Ticks.ToString();
-                                string extension_img = Path.GetExtension(Browser_Thumbnail.FirstOrDefault().FileName);
+                                string extension_img = Path.GetExtension(thumbnail.FileName);
                                 string file = Server.MapPath("~/File/Manager/" + pathname + "/" + gio_phut_giay + "_" + Id_code_pro + "_" + dung_luong_file + "_" + fileName + "_" + ticks + extension_img);
                                 string allfile = "";
                                 allfile = Path.Combine(path_img, file);
                                 // Lưu ảnh vào thư mục trên server
-                                Browser_Thumbnail.FirstOrDefault().SaveAs(allfile);
+                                thumbnail.SaveAs(allfile);
                                 // 4. Luu vào db
                                 var img_luu_db = "File/Manager/" + pathname + "/" + gio_phut_giay + "_" + Id_code_pro + "_" + dung_luong_file + "_" + fileName + "_" + ticks + extension_img;
                                 // Gán vào thumbnail
@@ -328,11 +336,11 @@ namespace CMSCustomer.Controllers
                         // 2. Luu anh Logo
                         foreach (var logohotel in Browser_Logo)
                         {
-                            if (logohotel != null && logohotel.ContentLength > 0)
+                            if (logohotel != null && logohotel.ContentLength > 0 && Lib.LaTepAnh(logohotel.FileName))
                             {
                                 var path_img = Server.MapPath("~/File/Manager/" + pathname + "/");
                                 var fileName = "";
-                                fileName = Path.GetFileNameWithoutExtension(Browser_Logo.FirstOrDefault().FileName);
+                                fileName = Path.GetFileNameWithoutExtension(logohotel.FileName);
 
                                 double dung_luong_file = 0;
                                 // Lấy dung lượng file
@@ -343,12 +351,12 @@ namespace CMSCustomer.Controllers
                                 // Tạo tên thư mục, giờ tạo, phút tạo, giây tạo
                                 string gio_phut_giay = DateTime.Now.ToString("ddMMyyyyhhmmss");
                                 string ticks = DateTime.Now.Ticks.ToString();
-                                string extension_img = Path.GetExtension(Browser_Logo.FirstOrDefault().FileName);
+                                string extension_img = Path.GetExtension(logohotel.FileName);
                                 string file = Server.MapPath("~/File/Manager/" + pathname + "/" + gio_phut_giay + "_" + Id_code_pro + "_" + dung_luong_file + "_" + fileName + "_" + ticks + extension_img);
                                 string allfile = "";
                                 allfile = Path.Combine(path_img, file);
                                 // Lưu ảnh vào thư mục trên server
-                                Browser_Logo.FirstOrDefault().SaveAs(allfile);
+                                logohotel.SaveAs(allfile);
                                 // 4. Luu vào db
                                 var img_luu_db = "File/Manager/" + pathname + "/" + gio_phut_giay + "_" + Id_code_pro + "_" + dung_luong_file + "_" + fileName + "_" + ticks + extension_img;
                                 // Gán vào Logo
@@ -498,7 +506,7 @@ namespace CMSCustomer.Controllers
                     foreach (string file in Request.Files)
                     {
                         var uploadfile = Request.Files[file];
-                        if (uploadfile != null && uploadfile.ContentLength > 0)
+                        if (uploadfile != null && uploadfile.ContentLength > 0 && Lib.LaTepAnh(uploadfile.FileName))
                         {
                             var path_img = Server.MapPath("~/File/Manager/" + txtcode_provider + "/Hinh-Anh/"); 
                             var fileName = ""; 
@@ -532,19 +540,23 @@ namespace CMSCustomer.Controllers
                             // Đưa dung lượng file vào db 
                             if (uploadfile.ContentLength > (1024 * 1024 * 1024)) 
                             { 
-                                float GB = uploadfile.ContentLength / (1024 * 1024 * 1024);
+                                float GB = uploadfile.ContentLength / (1024f * 1024 * 1024);
                                 ketqua.SIZE=GB.ToString() + " GB";
                             } 
                             else if (uploadfile.ContentLength > (1024 * 1024)) 
                             { 
-                                float MB = uploadfile.ContentLength / (1024 * 1024);
+                                float MB = uploadfile.ContentLength / (1024f * 1024);
                                 ketqua.SIZE=MB.ToString() + " MB";
                             } 
                             else if (uploadfile.ContentLength > (1024)) 
                             { 
-                                float KB = uploadfile.ContentLength / 1024;
+                                float KB = uploadfile.ContentLength / 1024f;
                                 ketqua.SIZE = KB.ToString() + " KB";
                             } 
+                            else
+                            {
+                                ketqua.SIZE = uploadfile.ContentLength + " B";
+                            }
                         
                             // đưa dung lượng file vào 
                             ketqua.ID_ForeignKey_Hotel = int.Parse(collection["ID_ForeignKey_Hotel"].ToString());
@@ -567,7 +579,7 @@ namespace CMSCustomer.Controllers
                     foreach (string file in Request.Files)
                     {
                         var uploadfile = Request.Files[file];
-                        if (uploadfile != null && uploadfile.ContentLength > 0)
+                        if (uploadfile != null && uploadfile.ContentLength > 0 && Lib.LaTepAnh(uploadfile.FileName))
                         {
                             var path_img = Server.MapPath("~/File/Manager/" + txtcode_provider + "/Hinh-Anh/");
                             var fileName = "";
@@ -601,18 +613,22 @@ namespace CMSCustomer.Controllers
                             // Đưa dung lượng file vào db
                             if (uploadfile.ContentLength > (1024 * 1024 * 1024))
                             {
-                                float GB = uploadfile.ContentLength / (1024 * 1024 * 1024);
+                                float GB = uploadfile.ContentLength / (1024f * 1024 * 1024);
                                 ketqua.SIZE = GB.ToString() + " GB";
                             }
                             else if (uploadfile.ContentLength > (1024 * 1024))
                             {
-                                float MB = uploadfile.ContentLength / (1024 * 1024);
+                                float MB = uploadfile.ContentLength / (1024f * 1024);
                                 ketqua.SIZE = MB.ToString() + " MB";
                             }
                             else if (uploadfile.ContentLength > (1024))
                             {
-                                float KB = uploadfile.ContentLength / 1024;
+                                float KB = uploadfile.ContentLength / 1024f;
                                 ketqua.SIZE = KB.ToString() + " KB";
+                            }
+                            else
+                            {
+                                ketqua.SIZE = uploadfile.ContentLength + " B";
                             }
 
                             // đưa dung lượng file vào 
@@ -631,7 +647,7 @@ namespace CMSCustomer.Controllers
                     }
                 }
 
-                return Content("{\"name\":\"" + lst[0].NAME + "\",\"type\":\"" + lst[0].TYPE + "\",\"size\":\"" + lst[0].SIZE.ToString() + "\"}", "application/json");
+                return Content("{\"name\":\"" + HttpUtility.JavaScriptStringEncode(lst[0].NAME) + "\",\"type\":\"" + HttpUtility.JavaScriptStringEncode(lst[0].TYPE) + "\",\"size\":\"" + lst[0].SIZE.ToString() + "\"}", "application/json");
             }
             catch (Exception e)
             {
@@ -645,6 +661,15 @@ namespace CMSCustomer.Controllers
             }
             return Content("", "application/json");
 
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _DBContext.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

@@ -30,6 +30,10 @@ namespace CMSCustomer.Controllers
         public JsonResult LayNation_TheoContient(int Id)
         {
             var chauluc = _DBContext.Continents.Find(Id);
+            if (chauluc == null)
+            {
+                return Json(new SelectList(new National[0], "ID", "Name"), JsonRequestBehavior.AllowGet);
+            }
             IQueryable<National> quocgia = from q in _DBContext.Nationals where chauluc.ID == Id && chauluc.ID == q.Continent_ID select q;
             return Json(new SelectList(quocgia.ToArray(), "ID", "Name"), JsonRequestBehavior.AllowGet);
         }
@@ -37,6 +41,10 @@ namespace CMSCustomer.Controllers
         public JsonResult LayKhuVuc_TheoQuocGia(int Id)
         {
             var quocgia = _DBContext.Nationals.Find(Id);
+            if (quocgia == null)
+            {
+                return Json(new SelectList(new Area[0], "ID", "Name"), JsonRequestBehavior.AllowGet);
+            }
             IQueryable<Area> khuvuc = from k in _DBContext.Areas where quocgia.ID == Id && quocgia.ID == k.National_ID select k;
             return Json(new SelectList(khuvuc.ToArray(), "ID", "Name"), JsonRequestBehavior.AllowGet);
         }
@@ -129,7 +137,7 @@ namespace CMSCustomer.Controllers
                     System.IO.Directory.CreateDirectory(targetFolder);
                     foreach (var file_source in Browser_Thumbnail)
                     {
-                        if (file_source != null && file_source.ContentLength > 0)
+                        if (file_source != null && file_source.ContentLength > 0 && Lib.LaTepAnh(file_source.FileName))
                         {
                             string targetFolder_Input = Server.MapPath("~/File/Manager/" + IDFloderGut + "/");
 
@@ -207,7 +215,7 @@ namespace CMSCustomer.Controllers
                 }
                 foreach (var file_source in Browser_Thumbnail)
                 {
-                    if (file_source != null && file_source.ContentLength > 0)
+                    if (file_source != null && file_source.ContentLength > 0 && Lib.LaTepAnh(file_source.FileName))
                     {
                         string targetFolder_Input = Server.MapPath("~/File/Manager/" + IDFloderGut + "/");
                         string file2 = "";
@@ -257,5 +265,14 @@ namespace CMSCustomer.Controllers
             return fullPath.StartsWith(fullBase, StringComparison.OrdinalIgnoreCase);
         }
         
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _DBContext.Dispose();
+            }
+            base.Dispose(disposing);
+        }
     }
 }

@@ -90,21 +90,21 @@ namespace CMSCustomer.Controllers
                         {
                             string dbPath = Server.MapPath("~/File/Manager/Tin_Tuc/" + strDate + @"/");
                             string fileName_n = "";
-                            fileName_n = Path.GetFileNameWithoutExtension(Browser_Thumbnail.FirstOrDefault().FileName);
+                            fileName_n = Path.GetFileNameWithoutExtension(thumbnail.FileName);
                             var fileSize = 0.0;
                             fileSize += thumbnail.ContentLength;
                             string fileName = null;
                             var datetime_create = DateTime.Now.ToString("ddMMyyyyhhmmss");
                             var ticks = DateTime.Now.Ticks.ToString();
-                            var extension = Path.GetExtension(Browser_Thumbnail.FirstOrDefault().FileName);
-                            if (!LaTepAnh(Browser_Thumbnail.FirstOrDefault().FileName))
+                            var extension = Path.GetExtension(thumbnail.FileName);
+                            if (!LaTepAnh(thumbnail.FileName))
                             {
                                 continue;
                             }
                             string serverPath = Server.MapPath("~/File/Manager/Tin_Tuc/" + strDate + @"/" + datetime_create + "_" + fileName + "_" + fileSize + "_" + fileName_n + "_" + ticks + extension);
                             string urlPath = "";
                             urlPath =Path.Combine(dbPath, serverPath);
-                            Browser_Thumbnail.FirstOrDefault().SaveAs(urlPath);
+                            thumbnail.SaveAs(urlPath);
                             string Thumbnail;
                             Thumbnail = "File/Manager/Tin_Tuc/" + strDate + @"/" + datetime_create + "_" + fileName + "_" + fileSize + "_" + fileName_n + "_" + ticks + extension;
                             tin_tuc_noi_bo.Anh_Dai_Dien = Thumbnail.ToString();
@@ -119,21 +119,21 @@ namespace CMSCustomer.Controllers
                         {
                             string dbPath = Server.MapPath("~/File/Manager/Tin_Tuc/" + strDate + @"/");
                             string fileName_n = "";
-                            fileName_n = Path.GetFileNameWithoutExtension(Browser_Thumbnail.FirstOrDefault().FileName);
+                            fileName_n = Path.GetFileNameWithoutExtension(thumbnail.FileName);
                             var fileSize = 0.0;
                             fileSize += thumbnail.ContentLength;
                             string fileName = null;
                             var datetime_create = DateTime.Now.ToString("ddMMyyyyhhmmss");
                             var ticks = DateTime.Now.Ticks.ToString();
-                            var extension = Path.GetExtension(Browser_Thumbnail.FirstOrDefault().FileName);
-                            if (!LaTepAnh(Browser_Thumbnail.FirstOrDefault().FileName))
+                            var extension = Path.GetExtension(thumbnail.FileName);
+                            if (!LaTepAnh(thumbnail.FileName))
                             {
                                 continue;
                             }
                             string serverPath = Server.MapPath("~/File/Manager/Tin_Tuc/" + strDate + @"/" + datetime_create + "_" + fileName + "_" + fileSize + "_" + fileName_n + "_" + ticks + extension);
                             string urlPath = "";
                             urlPath = Path.Combine(dbPath, serverPath);
-                            Browser_Thumbnail.FirstOrDefault().SaveAs(urlPath);
+                            thumbnail.SaveAs(urlPath);
                             string Thumbnail;
                             Thumbnail = "File/Manager/Tin_Tuc/" + strDate + @"/" + datetime_create + "_" + fileName + "_" + fileSize + "_" + fileName_n + "_" + ticks + extension;
                             tin_tuc_noi_bo.Anh_Dai_Dien = Thumbnail.ToString();
@@ -161,6 +161,7 @@ namespace CMSCustomer.Controllers
                 StreamWriter sw = new StreamWriter(file_path, true);
                 sw.WriteLine(DateTime.Now.ToString() + " " + ex.Message + " " + ex.InnerException);
                 sw.Close();
+                ModelState.AddModelError("", "Lưu dữ liệu không thành công");
             }
             return Create();
         }
@@ -182,6 +183,10 @@ namespace CMSCustomer.Controllers
         public ActionResult Edit(int id, IEnumerable<HttpPostedFileBase> Browser_Thumbnail, FormCollection collection)
         {
             Tin_Tuc_Noi_Bo tin_tuc_noi_bo = _DBContext.Tin_Tuc_Noi_Bos.Find(id);
+            if (tin_tuc_noi_bo == null)
+            {
+                return HttpNotFound();
+            }
             try
             {
                 #region Lưu hình ảnh
@@ -208,21 +213,21 @@ namespace CMSCustomer.Controllers
                         {
                             string dbPath = Server.MapPath("~/File/Manager/Tin_Tuc/" + strDate + @"/");
                             string fileName_n = "";
-                            fileName_n = Path.GetFileNameWithoutExtension(Browser_Thumbnail.FirstOrDefault().FileName);
+                            fileName_n = Path.GetFileNameWithoutExtension(thumbnail.FileName);
                             var fileSize = 0.0;
                             fileSize += thumbnail.ContentLength;
                             string fileName = null;
                             var datetime_create = DateTime.Now.ToString("ddMMyyyyhhmmss");
                             var ticks = DateTime.Now.Ticks.ToString();
-                            var extension = Path.GetExtension(Browser_Thumbnail.FirstOrDefault().FileName);
-                            if (!LaTepAnh(Browser_Thumbnail.FirstOrDefault().FileName))
+                            var extension = Path.GetExtension(thumbnail.FileName);
+                            if (!LaTepAnh(thumbnail.FileName))
                             {
                                 continue;
                             }
                             string serverPath = Server.MapPath("~/File/Manager/Tin_Tuc/" + strDate + @"/" + datetime_create + "_" + fileName + "_" + fileSize + "_" + fileName_n + "_" + ticks + extension);
                             string urlPath = "";
                             urlPath = Path.Combine(dbPath, serverPath);
-                            Browser_Thumbnail.FirstOrDefault().SaveAs(urlPath);
+                            thumbnail.SaveAs(urlPath);
                             string Thumbnail;
                             Thumbnail = "File/Manager/Tin_Tuc/" + strDate + @"/" + datetime_create + "_" + fileName + "_" + fileSize + "_" + fileName_n + "_" + ticks + extension;
                             tin_tuc_noi_bo.Anh_Dai_Dien = Thumbnail.ToString();
@@ -237,21 +242,21 @@ namespace CMSCustomer.Controllers
                         {
                             string dbPath = Server.MapPath("~/File/Manager/Tin_Tuc/" + strDate + @"/");
                             string fileName_n = "";
-                            fileName_n = Path.GetFileNameWithoutExtension(Browser_Thumbnail.FirstOrDefault().FileName);
+                            fileName_n = Path.GetFileNameWithoutExtension(thumbnail.FileName);
                             var fileSize = 0.0;
                             fileSize += thumbnail.ContentLength;
                             string fileName = null;
                             var datetime_create = DateTime.Now.ToString("ddMMyyyyhhmmss");
                             var ticks = DateTime.Now.Ticks.ToString();
-                            var extension = Path.GetExtension(Browser_Thumbnail.FirstOrDefault().FileName);
-                            if (!LaTepAnh(Browser_Thumbnail.FirstOrDefault().FileName))
+                            var extension = Path.GetExtension(thumbnail.FileName);
+                            if (!LaTepAnh(thumbnail.FileName))
                             {
                                 continue;
                             }
                             string serverPath = Server.MapPath("~/File/Manager/Tin_Tuc/" + strDate + @"/" + datetime_create + "_" + fileName + "_" + fileSize + "_" + fileName_n + "_" + ticks + extension);
                             string urlPath = "";
                             urlPath = Path.Combine(dbPath, serverPath);
-                            Browser_Thumbnail.FirstOrDefault().SaveAs(urlPath);
+                            thumbnail.SaveAs(urlPath);
                             string Thumbnail;
                             Thumbnail = "File/Manager/Tin_Tuc/" + strDate + @"/" + datetime_create + "_" + fileName + "_" + fileSize + "_" + fileName_n + "_" + ticks + extension;
                             tin_tuc_noi_bo.Anh_Dai_Dien = Thumbnail.ToString();
@@ -260,8 +265,8 @@ namespace CMSCustomer.Controllers
                 }
                 tin_tuc_noi_bo.Tieu_De_Tin_Tuc = collection["Tieu_De_Tin_Tuc_Input"];
                 tin_tuc_noi_bo.Noi_Dung_Tin_Tuc = collection["Content_Tin_Tuc_Input"];
-                _DBContext.SaveChanges();
                 UpdateModel(tin_tuc_noi_bo);
+                _DBContext.SaveChanges();
                 return RedirectToAction("Index");
                 #endregion
             }
@@ -273,6 +278,15 @@ namespace CMSCustomer.Controllers
                 sw.Close();
             }
             return Edit(tin_tuc_noi_bo.ID_Tin_Tuc_Noi_Bo);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _DBContext.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

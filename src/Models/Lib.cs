@@ -1,12 +1,15 @@
 using System;
 using System.Globalization;
+using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
 namespace CMSCustomer.Models
 {
     /// <summary>
-    /// Shared helpers of the controllers: the password hash and the Vietnamese-to-ASCII conversion.
+    /// Shared helpers of the controllers: the password hash, the Vietnamese-to-ASCII conversion and
+    /// the file types that uploads may keep.
     /// </summary>
     public class Lib
     {
@@ -40,6 +43,19 @@ namespace CMSCustomer.Models
                 }
             }
             return sb.ToString().Normalize(NormalizationForm.FormC).Replace('đ', 'd').Replace('Đ', 'D');
+        }
+
+        // Tệp ảnh (theo phần mở rộng): ảnh tải lên chỉ được lưu khi là ảnh
+        public static bool LaTepAnh(string fileName)
+        {
+            return System.Web.MimeMapping.GetMimeMapping(fileName).StartsWith("image/", StringComparison.OrdinalIgnoreCase);
+        }
+
+        // Tệp hợp đồng: ảnh hoặc tài liệu văn phòng, không lưu tệp mà máy chủ có thể chạy
+        public static bool LaTepHopDong(string fileName)
+        {
+            string[] taiLieu = { ".pdf", ".doc", ".docx", ".xls", ".xlsx", ".odt", ".rtf", ".txt" };
+            return LaTepAnh(fileName) || taiLieu.Contains(Path.GetExtension(fileName).ToLowerInvariant());
         }
     }
 }
