@@ -239,11 +239,23 @@ namespace CMSCustomer.Controllers
             // This looks up the member record linked to the user through ID_Member_User.
             CMSCustomer.Models.Member m = _DBContext.Members.Where(i => i.ID_Member == tk.ID_Member_User).FirstOrDefault();
             // The thumbnail path and the names are encoded because they come from stored member
-            // data and are written into raw HTML.
-            html += " <img src=\"" + HttpUtility.HtmlAttributeEncode(m.Thumbnail) + "\">";
-            html += " <span>" + HttpUtility.HtmlEncode(m.FirstName) + " " + HttpUtility.HtmlEncode(m.LastName) + "</span>";
+            // data and are written into raw HTML. A user with no member record gets no avatar.
+            if (m != null)
+            {
+                html += " <img src=\"" + HttpUtility.HtmlAttributeEncode(m.Thumbnail) + "\">";
+                html += " <span>" + HttpUtility.HtmlEncode(m.FirstName) + " " + HttpUtility.HtmlEncode(m.LastName) + "</span>";
+            }
             ViewBag.Avatar = html;
             return PartialView("Admin/_Partial_Avatar");
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _DBContext.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

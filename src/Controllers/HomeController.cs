@@ -42,18 +42,27 @@ namespace CMSCustomer.Controllers
 
                 str = str + " <td><a href=\"#\"  class=\"lightbox\">";
 
-                str = str + " <img src=\"/" + item.Anh_Dai_Dien + "\" width=\"37\" height=\"36\">";
+                str = str + " <img src=\"/" + HttpUtility.HtmlAttributeEncode(item.Anh_Dai_Dien) + "\" width=\"37\" height=\"36\">";
 
                 str = str + " </a></td>";
 
                 str = str + " <td><a href=\"/Tin_Tuc_Noi_Bo/Details/" + item.ID_Tin_Tuc_Noi_Bo + "\">";
 
-                str = str + item.Tieu_De_Tin_Tuc;
+                str = str + HttpUtility.HtmlEncode(item.Tieu_De_Tin_Tuc);
 
                 str = str + " </a></td>";
             }
             ViewBag.TINTUC = str;
             return PartialView("Home/_Partial_TinTuc");
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _DBContext.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
         }
