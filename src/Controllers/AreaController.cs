@@ -77,6 +77,7 @@ namespace CMSCustomer.Controllers
                 StreamWriter streamWriter = new StreamWriter(path, append: true);
                 streamWriter.WriteLine(DateTime.Now.ToString() + " " + ex.Message + " " + ex.InnerException);
                 streamWriter.Close();
+                base.ModelState.AddModelError("", "Lưu dữ liệu không thành công");
             }
             return Create();
         }
@@ -141,11 +142,24 @@ namespace CMSCustomer.Controllers
             if (base.ModelState.IsValid)
             {
                 Area entity = _DBContext.Areas.Find(id);
+                if (entity == null)
+                {
+                    return HttpNotFound();
+                }
                 _DBContext.Areas.Remove(entity);
                 _DBContext.SaveChanges();
                 return RedirectToAction("Index");
             }
-            return DeleteConfirmed(id);
+            return Delete(id);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _DBContext.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

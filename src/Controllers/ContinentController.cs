@@ -101,11 +101,24 @@ namespace CMSCustomer.Controllers
             if (base.ModelState.IsValid)
             {
                 Continent entity = _DBContext.Continents.Find(id);
+                if (entity == null)
+                {
+                    return HttpNotFound();
+                }
                 _DBContext.Continents.Remove(entity);
                 _DBContext.SaveChanges();
                 return RedirectToAction("Index");
             }
-            return DeleteConfirmed(id);
+            return Delete(id);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _DBContext.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

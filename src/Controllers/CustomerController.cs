@@ -23,6 +23,10 @@ namespace CMSCustomer.Controllers
         public JsonResult LayNation_TheoContient(int Id)
         {
             var continients = _DBContext.Continents.Find(Id);
+            if (continients == null)
+            {
+                return base.Json(new SelectList(new National[0], "ID", "Name"), JsonRequestBehavior.AllowGet);
+            }
             var source = _DBContext.Nationals.Where((National q) => continients.ID == Id 
             && continients.ID == q.Continent_ID);
             return base.Json(new SelectList(source.ToArray(), "ID", "Name"), JsonRequestBehavior.AllowGet);
@@ -31,6 +35,10 @@ namespace CMSCustomer.Controllers
         public JsonResult LayKhuVuc_TheoQuocGia(int Id)
         {
             National quocgia = _DBContext.Nationals.Find(Id);
+            if (quocgia == null)
+            {
+                return base.Json(new SelectList(new Area[0], "ID", "Name"), JsonRequestBehavior.AllowGet);
+            }
             var source = _DBContext.Areas.Where((Area k) => quocgia.ID == Id 
             && quocgia.ID == k.National_ID);
             return base.Json(new SelectList(source.ToArray(), "ID", "Name"), JsonRequestBehavior.AllowGet);
@@ -147,6 +155,15 @@ namespace CMSCustomer.Controllers
                 return RedirectToAction("Index");
             }
             return Edit(customer.ID);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _DBContext.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

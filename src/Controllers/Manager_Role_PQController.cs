@@ -30,6 +30,10 @@ namespace CMSCustomer.Controllers
         public JsonResult LayChucNang_TheoControl(string Id)
         {
             var manager_role = _DBContext.Manager_Roles.Find(Id);
+            if (manager_role == null)
+            {
+                return Json(new SelectList(new Manager_Role_Control[0], "CONTROL", "CONTROL"), JsonRequestBehavior.AllowGet);
+            }
             var lstmanagerrole_control = _DBContext.Manager_Roles_Controls.Where(m => m.MENU_ID == manager_role.ID).ToArray();
             return Json(new SelectList(lstmanagerrole_control, "CONTROL", "CONTROL"), JsonRequestBehavior.AllowGet);
         }
@@ -83,8 +87,18 @@ namespace CMSCustomer.Controllers
                 StreamWriter sw = new StreamWriter(filepath, true);
                 sw.WriteLine(DateTime.Now.ToString() + " " + e.Message + " " + e.InnerException);
                 sw.Close();
+                ModelState.AddModelError("", "Lưu dữ liệu không thành công");
             }
             return Create();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _DBContext.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

@@ -40,7 +40,7 @@ namespace CMSCustomer.Controllers
                 member.FirstName = collection["FirstName_Input"];
                 member.LastName = collection["LastName_Input"];
                 member.Birth = Birth_Datetime;
-                member.Sexual =  int.Parse(collection["Sexual_Radio"].ToString());
+                member.Sexual =  Convert.ToInt32(collection["Sexual_Radio"]);
                 member.Address = collection["Address_Input"];
                 member.Phone = collection["Phone_Input"];
                 member.Email = collection["Email_Input"];
@@ -93,7 +93,7 @@ namespace CMSCustomer.Controllers
                 member.LastName = collection["LastName_Input"];
                 var Birth = DateTime.ParseExact(collection["Birth_Datetime"],"dd/MM/yyyy",null);
                 member.Birth = Birth;
-                member.Sexual = int.Parse(collection["Sexual_Radio"].ToString());
+                member.Sexual = Convert.ToInt32(collection["Sexual_Radio"]);
                 member.Address = collection["Address_Input"];
                 member.Phone = collection["Phone_Input"];
                 member.Email = collection["Email_Input"];
@@ -103,6 +103,15 @@ namespace CMSCustomer.Controllers
                 return RedirectToAction("Index");
             }
             return Edit(member.ID_Member);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _DBContext.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

@@ -205,12 +205,16 @@ namespace CMSCustomer.Controllers
             if (ModelState.IsValid)
             {
                 National national = _DBContext.Nationals.Find(id);
+                if (national == null)
+                {
+                    return HttpNotFound();
+                }
                 _DBContext.Nationals.Remove(national);
                 _DBContext.SaveChanges();
                 return RedirectToAction("Index");
             }
             else
-                return DeleteConfirmed(id);
+                return Delete(id);
         }
 
         #endregion CRUD National default
@@ -263,10 +267,17 @@ namespace CMSCustomer.Controllers
 
 
 
-                return Json("Xoá Dữ Liệu!");
+                return Json("Xoá dữ liệu không thành công!");
             }
         }
 
-
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _DBContext.Dispose();
+            }
+            base.Dispose(disposing);
+        }
     }
 }

@@ -26,6 +26,10 @@ namespace CMSCustomer.Controllers
         public JsonResult LayNation_TheoContient(int Id)
         {
             Continent chauluc = _DBContext.Continents.Find(Id);
+            if (chauluc == null)
+            {
+                return Json(new SelectList(new National[0], "ID", "Name"), JsonRequestBehavior.AllowGet);
+            }
             var quocgia = (from q in _DBContext.Nationals where chauluc.ID == Id && chauluc.ID == q.Continent_ID select q);
             return Json(new SelectList(quocgia.ToArray(), "ID", "Name"), JsonRequestBehavior.AllowGet);
         }
@@ -33,6 +37,10 @@ namespace CMSCustomer.Controllers
         public JsonResult LayKhuVuc_TheoQuocGia(int Id)
         {
             National quocgia = _DBContext.Nationals.Find(Id);
+            if (quocgia == null)
+            {
+                return Json(new SelectList(new Area[0], "ID", "Name"), JsonRequestBehavior.AllowGet);
+            }
             var khuvuc = (from k in _DBContext.Areas where quocgia.ID == Id && quocgia.ID == k.National_ID select k);
             return Json(new SelectList(khuvuc.ToArray(),"ID", "Name"), JsonRequestBehavior.AllowGet);
         }
@@ -40,6 +48,10 @@ namespace CMSCustomer.Controllers
         public JsonResult LayKhachSan_TheoKhuVuc(int Id)
         {
             Area area = _DBContext.Areas.Find(Id);
+            if (area == null)
+            {
+                return Json(new SelectList(new Hotel[0], "ID", "Name"), JsonRequestBehavior.AllowGet);
+            }
             var khachsan = (from ks in _DBContext.Hotels where area.ID == Id && area.ID == ks.Area_ID select ks);
             return Json(new SelectList(khachsan.ToArray(),"ID", "Name"), JsonRequestBehavior.AllowGet);
         }
@@ -95,6 +107,7 @@ namespace CMSCustomer.Controllers
                 StreamWriter sw = new StreamWriter(fileName, true); 
                 sw.WriteLine(DateTime.Now.ToString() + " " + ex.Message + " " + ex.InnerException);                
                 sw.Close();
+                ModelState.AddModelError("", "Lưu dữ liệu không thành công");
             }
             return Create("");
         }
@@ -172,6 +185,15 @@ namespace CMSCustomer.Controllers
                 return RedirectToAction("Index");
             }
             return View();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _DBContext.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

@@ -82,11 +82,24 @@ namespace CMSCustomer.Controllers
             if (ModelState.IsValid)
             {                
                 TypeCustomer typecustomer = _DBContext.TypeCustomers.Find(id);
+                if (typecustomer == null)
+                {
+                    return HttpNotFound();
+                }
                 _DBContext.TypeCustomers.Remove(typecustomer);
                 _DBContext.SaveChanges();
                 return RedirectToAction("Index");
             }
-            return DeleteConfirmed(id);
+            return Delete(id);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _DBContext.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }
