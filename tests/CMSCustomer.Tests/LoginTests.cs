@@ -32,5 +32,15 @@ namespace CMSCustomer.Tests
             browser.Get("/Home/Index");
             Assert.Equal("/Admin/Login", browser.Url);
         }
+
+        [Fact]
+        public void AUserWithNoMemberRecordSignsInToTheDashboard()
+        {
+            app.Sql("INSERT INTO Users (Name_User, Password_User, Status_User, ID_Member_User) SELECT 'thuctap', Password_User, 1, 999 FROM Users WHERE Name_User = 'admin';");
+            var browser = app.NewBrowser();
+            string page = browser.Post("/Admin/Login", "txttaikhoan", "thuctap", "txtmatkhau", "admin123", "remember2", "false");
+            Assert.Equal(System.Net.HttpStatusCode.OK, browser.Status);
+            Assert.Contains("Tin tức nội bộ", page);
+        }
     }
 }

@@ -48,10 +48,10 @@ namespace CMSCustomer.Tests
         [Fact]
         public void DashboardShowsTheNewsWithItsLink()
         {
-            app.Sql("INSERT INTO Tin_Tuc_Noi_Bos (Anh_Dai_Dien, Tieu_De_Tin_Tuc, Noi_Dung_Tin_Tuc, ID_User) VALUES ('', 'Họp giao ban', 'x', 1);");
+            app.Sql("INSERT INTO Tin_Tuc_Noi_Bos (Anh_Dai_Dien, Tieu_De_Tin_Tuc, Noi_Dung_Tin_Tuc, ID_User) VALUES ('', 'Họp giao ban <b>R&amp;D</b>', 'x', 1);");
             string id = app.Sql("SELECT max(ID_Tin_Tuc_Noi_Bo) FROM Tin_Tuc_Noi_Bos;");
             string page = app.SignedIn().Get("/Home/Index");
-            Assert.Contains("<a href=\"/Tin_Tuc_Noi_Bo/Details/" + id + "\">Họp giao ban", page);
+            Assert.Contains("<a href=\"/Tin_Tuc_Noi_Bo/Details/" + id + "\">Họp giao ban <b>R&amp;D</b>", page);
         }
     }
 }

@@ -55,6 +55,19 @@ namespace CMSCustomer.Tests
         }
 
         [Fact]
+        public void AProviderThumbnailThatIsNotAnImageIsNotSaved()
+        {
+            var browser = app.SignedIn();
+            string area = NewArea(), name = "Nhà xe " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            browser.Upload("/Provider/Create", Provider(name, area), "Browser_Thumbnail", "trang.aspx", "<%= 6 * 7 %>");
+            string[] row = app.Sql("SELECT ID, Code_Provider, ifnull(Thumbnail, '') FROM Providers WHERE Name = '" + name + "';").Split('|');
+            Assert.Equal("", row[2]);
+            browser.Upload("/Provider/Edit/" + row[0], Provider(name, area, "ID", row[0], "Floder_Input", row[1], "ID_User", "0"), "Browser_Thumbnail", "trang.aspx", "<%= 6 * 7 %>");
+            Assert.Equal("", app.Sql("SELECT ifnull(Thumbnail, '') FROM Providers WHERE ID = " + row[0] + ";"));
+            Assert.Empty(Directory.GetFiles(Path.Combine(app.WebRoot, "File"), "*.aspx", SearchOption.AllDirectories));
+        }
+
+        [Fact]
         public void HotelIsSavedThenItsAlbumIsUploaded()
         {
             var browser = app.SignedIn();
@@ -66,13 +79,15 @@ namespace CMSCustomer.Tests
             Assert.Contains("<b>" + name + "</b>", page);
             Assert.Contains("name=\"ID_ForeignKey_Hotel\" value=\"" + row[0] + "\"", page);
             Assert.Contains("name=\"txtcode_provider\" value=\"" + row[1] + "\"", page);
+            string pool = "hồ bơi " + new string('x', 20000);
             string answer = browser.Upload("/Hotel/Upload_Albums", new[] { "txtcode_provider", row[1], "ID_ForeignKey_Hotel", row[0] },
-                "album_0", "phong.jpg", "phòng", "album_1", "ho-boi.jpg", "hồ bơi");
+                "album_0", "phong.jpg", "phòng", "album_1", "ho-boi.jpg", pool, "album_2", "trang.aspx", "<%= 6 * 7 %>");
             Assert.Equal("{\"name\":\"phong.jpg\",\"type\":\"image/jpeg\",\"size\":\"" + System.Text.Encoding.UTF8.GetByteCount("phòng") + "\"}", answer);
             string[] files = app.Sql("SELECT All_File FROM Upload_Images WHERE ID_ForeignKey_Hotel = " + row[0] + " ORDER BY ID_Upload_File;").Split('\n');
             Assert.Equal(2, files.Length);
             Assert.Equal("phòng", File.ReadAllText(Path.Combine(app.WebRoot, files[0])));
-            Assert.Equal("hồ bơi", File.ReadAllText(Path.Combine(app.WebRoot, files[1])));
+            Assert.Equal(pool, File.ReadAllText(Path.Combine(app.WebRoot, files[1])));
+            Assert.Empty(Directory.GetFiles(Path.Combine(app.WebRoot, "File"), "*.aspx", SearchOption.AllDirectories));
             Assert.Contains(name, browser.Get("/Hotel/Index?page=" + Math.Ceiling(double.Parse(row[0]) / 10)));
         }
 
@@ -106,5 +121,24 @@ namespace CMSCustomer.Tests
             Assert.Equal("nội dung", browser.Get("/" + row[0]));
             Assert.Contains("<a href=\"/" + row[0] + "\">", browser.Get("/Hop_Dong_Khach_San/Index?page=" + Math.Ceiling(double.Parse(app.Sql("SELECT max(ID) FROM Hop_Dong_Khach_Sans;")) / 10)));
         }
+
+        [Fact]
+        public void ContractKeepsEachAttachedDocumentAndNoServerPage()
+        {
+            var browser = app.SignedIn();
+            string name = "KS " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            browser.Upload("/Hotel/Create", Hotel(name, NewArea(), "ks@x.vn"), "Browser_Thumbnail", "", "", "Browser_Logo", "", "");
+            string[] hotel = app.Sql("SELECT ID, Code_Provider FROM Hotels WHERE Name = '" + name + "';").Split('|');
+            string[] form = { "name_input", "Hợp đồng", "ma_so_hop_dong_input", "HD-02", "noi_dung_input", "x", "Tinh_Trang_Ky_Check", "false",
+                "Ngay_Ky_Datetime", "15/01/2027", "Ngay_Hieu_Luc_Datetime", "01/02/2027", "Ngay_Het_Hieu_Luc_Datetime", "31/12/2027", "ID_ForeignKey_Hotel", hotel[0] };
+            browser.Upload("/Hop_Dong_Khach_San/Create", form, "tap_tin_file", "trang.aspx", "<%= 6 * 7 %>");
+            Assert.Equal("", app.Sql("SELECT ifnull(Tap_Tin_Hop_Dong, '') FROM Hop_Dong_Khach_Sans WHERE ID_ForeignKey_Hotel = " + hotel[0] + ";"));
+            browser.Upload("/Hop_Dong_Khach_San/Create", form, "tap_tin_file", "gia.pdf", "giá", "tap_tin_file", "phu-luc.docx", "phụ lục");
+            string folder = Path.Combine(app.WebRoot, "File", "Manager", hotel[1], "Hop-Dong");
+            string[] files = Directory.GetFiles(folder);
+            Array.Sort(files);
+            Assert.Equal(new[] { "giá", "phụ lục" }, Array.ConvertAll(files, File.ReadAllText));
+        }
+
     }
 }

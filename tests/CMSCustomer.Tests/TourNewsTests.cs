@@ -36,6 +36,16 @@ namespace CMSCustomer.Tests
         }
 
         [Fact]
+        public void TheCascadeAnswersAnEmptyListForTheUnchosenPlaceholder()
+        {
+            var browser = app.SignedIn();
+            foreach (string action in new[] { "LayNation_TheoContient", "LayKhuVuc_TheoQuocGia", "LayKhachSan_TheoKhuVuc" })
+            {
+                Assert.Equal("[]", browser.Get("/Tour/" + action + "/0"));
+            }
+        }
+
+        [Fact]
         public void NewsIsCreatedShownAndEditedKeepingItsImage()
         {
             var browser = app.SignedIn();
