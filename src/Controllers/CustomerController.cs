@@ -100,7 +100,7 @@ namespace CMSCustomer.Controllers
                 customer.FirstName = collection["FirstName_Input"];
                 customer.LastName = collection["LastName_Input"];
                 customer.Birth = Birth_Datetime;
-                customer.Sexual = int.Parse(collection["Sexual_Radio"].ToString());
+                customer.Sexual = Convert.ToInt32(collection["Sexual_Radio"]);
                 customer.Address = collection["Address_Input"];
                 customer.Phone = collection["Phone_Input"];
                 customer.Email = collection["Email_Input"];
@@ -143,7 +143,7 @@ namespace CMSCustomer.Controllers
                 customer.FirstName = collection["FirstName_Input"];
                 customer.LastName = collection["LastName_Input"];
                 customer.Birth = DateTime.ParseExact(collection["Birth_Datetime"], "dd/MM/yyyy", null);
-                customer.Sexual = int.Parse(collection["Sexual_Radio"].ToString());
+                customer.Sexual = Convert.ToInt32(collection["Sexual_Radio"]);
                 customer.Address = collection["Address_Input"];
                 customer.Phone = collection["Phone_Input"];
                 customer.Email = collection["Email_Input"];
