@@ -23,11 +23,6 @@ namespace CMSCustomer.Controllers
             return name;
         }
 
-        private static bool LaTepAnh(string fileName)
-        {
-            return MimeMapping.GetMimeMapping(fileName).StartsWith("image/", StringComparison.OrdinalIgnoreCase);
-        }
-
         // GET: /Tin_Tuc_Noi_Bo/
         public ActionResult Index(int? page)
         {
@@ -97,7 +92,7 @@ namespace CMSCustomer.Controllers
                             var datetime_create = DateTime.Now.ToString("ddMMyyyyhhmmss");
                             var ticks = DateTime.Now.Ticks.ToString();
                             var extension = Path.GetExtension(thumbnail.FileName);
-                            if (!LaTepAnh(thumbnail.FileName))
+                            if (!Lib.LaTepAnh(thumbnail.FileName))
                             {
                                 continue;
                             }
@@ -126,7 +121,7 @@ namespace CMSCustomer.Controllers
                             var datetime_create = DateTime.Now.ToString("ddMMyyyyhhmmss");
                             var ticks = DateTime.Now.Ticks.ToString();
                             var extension = Path.GetExtension(thumbnail.FileName);
-                            if (!LaTepAnh(thumbnail.FileName))
+                            if (!Lib.LaTepAnh(thumbnail.FileName))
                             {
                                 continue;
                             }
@@ -220,7 +215,7 @@ namespace CMSCustomer.Controllers
                             var datetime_create = DateTime.Now.ToString("ddMMyyyyhhmmss");
                             var ticks = DateTime.Now.Ticks.ToString();
                             var extension = Path.GetExtension(thumbnail.FileName);
-                            if (!LaTepAnh(thumbnail.FileName))
+                            if (!Lib.LaTepAnh(thumbnail.FileName))
                             {
                                 continue;
                             }
@@ -249,7 +244,7 @@ namespace CMSCustomer.Controllers
                             var datetime_create = DateTime.Now.ToString("ddMMyyyyhhmmss");
                             var ticks = DateTime.Now.Ticks.ToString();
                             var extension = Path.GetExtension(thumbnail.FileName);
-                            if (!LaTepAnh(thumbnail.FileName))
+                            if (!Lib.LaTepAnh(thumbnail.FileName))
                             {
                                 continue;
                             }
