@@ -21,7 +21,7 @@ namespace CMSCustomer.Controllers
         public ActionResult Logout()
         {
             FormsAuthentication.SignOut();
-            return RedirectToAction("Login", "Admin", "Admin");
+            return RedirectToAction("Login", "Admin");
         }
 	    public ActionResult Login(string thongbao)
         {
@@ -30,7 +30,7 @@ namespace CMSCustomer.Controllers
             // sign-in cookie was already accepted and the form is skipped.
             if (taikhoan != "")
             {
-                return RedirectToAction("Index", "Home", "_Layout_Index");
+                return RedirectToAction("Index", "Home");
             }
             // The optional message is shown on the login page, and a blank string shows nothing.
             ViewBag.THONGBAO = thongbao;
@@ -79,7 +79,7 @@ namespace CMSCustomer.Controllers
                         // new identity only becomes visible on the next request, which is why the
                         // code redirects instead of rendering.
                         FormsAuthentication.SetAuthCookie(taikhoan, remember2);
-                        return RedirectToAction("Index", "Home", "_Layout_Index");
+                        return RedirectToAction("Index", "Home");
                     }
                     
                 }
@@ -96,7 +96,7 @@ namespace CMSCustomer.Controllers
             string taikhoan = KiemTraTaiKhoan();
             if (taikhoan == "")
             {
-                return RedirectToAction("Login", "Admin", "_Layout_Index");
+                return RedirectToAction("Login", "Admin");
             }
             User os = (_DBContext.Users.Where(o => o.Name_User == taikhoan).First());
             string MENU = "";
@@ -125,7 +125,7 @@ namespace CMSCustomer.Controllers
             string taikhoan = KiemTraTaiKhoan();
             if (taikhoan == "")
             {
-                return RedirectToAction("Login", "Admin", "_Layout_Index");
+                return RedirectToAction("Login", "Admin");
             }
             User os = (_DBContext.Users.Where(o => o.Name_User == taikhoan).First());
             string MENU = "";
@@ -146,7 +146,7 @@ namespace CMSCustomer.Controllers
             string taikhoan = KiemTraTaiKhoan();
             if (taikhoan == "")
             {
-                return RedirectToAction("Login", "Admin", "_Layout_Index");
+                return RedirectToAction("Login", "Admin");
             }
             User os = (_DBContext.Users.Where(o => o.Name_User == taikhoan).First());
             string MENU = "";
@@ -167,7 +167,7 @@ namespace CMSCustomer.Controllers
             string taikhoan = KiemTraTaiKhoan();
             if (taikhoan == "")
             {
-                return RedirectToAction("Login", "Admin", "_Layout_Index");
+                return RedirectToAction("Login", "Admin");
             }
             User os = (_DBContext.Users.Where(o => o.Name_User == taikhoan).First());
             string MENU = "";
@@ -188,7 +188,7 @@ namespace CMSCustomer.Controllers
             string taikhoan = KiemTraTaiKhoan();
             if (taikhoan == "")
             {
-                return RedirectToAction("Login", "Admin", "_Layout_Index");
+                return RedirectToAction("Login", "Admin");
             }
             User os = (_DBContext.Users.Where(o => o.Name_User == taikhoan).First());
             string MENU = "";
@@ -209,7 +209,7 @@ namespace CMSCustomer.Controllers
             string taikhoan = KiemTraTaiKhoan();
             if (taikhoan == "")
             {
-                return RedirectToAction("Login", "Admin", "_Layout_Index");
+                return RedirectToAction("Login", "Admin");
             }
             User os = (_DBContext.Users.Where(o => o.Name_User == taikhoan).First());
             string MENU = "";
@@ -231,7 +231,7 @@ namespace CMSCustomer.Controllers
             string taikhoan = KiemTraTaiKhoan();
             if (taikhoan == "")
             {
-                return RedirectToAction("Login", "Admin", "_Layout_Index");
+                return RedirectToAction("Login", "Admin");
             }
             // First() assumes the signed-in name still exists in Users.
             User tk = _DBContext.Users.Where(o => o.Name_User == taikhoan).First();

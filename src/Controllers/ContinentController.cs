@@ -55,6 +55,7 @@ namespace CMSCustomer.Controllers
                 StreamWriter streamWriter = new StreamWriter(path, append: true);
                 streamWriter.WriteLine(DateTime.Now.ToString() + " " + ex.Message + " " + ex.InnerException);
                 streamWriter.Close();
+                base.ModelState.AddModelError("", "Lưu dữ liệu không thành công");
             }
             return Create();
         }

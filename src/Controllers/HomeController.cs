@@ -24,7 +24,7 @@ namespace CMSCustomer.Controllers
             string User_Name = KiemTraTaiKhoan();
             if (User_Name == "")
             {
-                return RedirectToAction("Login", "Admin", "_Layout_Index");
+                return RedirectToAction("Login", "Admin");
             }
             else
             {

@@ -116,7 +116,7 @@ namespace CMSCustomer.Controllers
                     var root_path = Server.MapPath("~/File/Manager/" + Get_ID_Provider + "/Hop-Dong/");
                     var name_file_upload_no_date = "";
                     name_file_upload_no_date = Path.GetFileNameWithoutExtension(file.FileName);
-                    string time_name = DateTime.Now.ToString("ddMMyyyyhhmmss");
+                    string time_name = DateTime.Now.ToString("ddMMyyyyHHmmss");
                     string extension = Path.GetExtension(file.FileName);
                     var path_real = Server.MapPath("~/File/Manager/" + Get_ID_Provider + "/Hop-Dong/" + name_file_upload_no_date + "_" + time_name + extension);
                     Lib tv = new Lib();

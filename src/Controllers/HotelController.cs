@@ -318,7 +318,7 @@ namespace CMSCustomer.Controllers
                                 //Đặt tên file
                                 string Id_code_pro = null;
                                 // Tạo tên thư mục, giờ tạo, phút tạo, giây tạo
-                                string gio_phut_giay = DateTime.Now.ToString("ddMMyyyyhhmmss");
+                                string gio_phut_giay = DateTime.Now.ToString("ddMMyyyyHHmmss");
                                 string ticks = DateTime.Now.Ticks.ToString();
                                 string extension_img = Path.GetExtension(thumbnail.FileName);
                                 string file = Server.MapPath("~/File/Manager/" + pathname + "/" + gio_phut_giay + "_" + Id_code_pro + "_" + dung_luong_file + "_" + fileName + "_" + ticks + extension_img);
@@ -349,7 +349,7 @@ namespace CMSCustomer.Controllers
                                 //Đặt tên file
                                 string Id_code_pro = null;
                                 // Tạo tên thư mục, giờ tạo, phút tạo, giây tạo
-                                string gio_phut_giay = DateTime.Now.ToString("ddMMyyyyhhmmss");
+                                string gio_phut_giay = DateTime.Now.ToString("ddMMyyyyHHmmss");
                                 string ticks = DateTime.Now.Ticks.ToString();
                                 string extension_img = Path.GetExtension(logohotel.FileName);
                                 string file = Server.MapPath("~/File/Manager/" + pathname + "/" + gio_phut_giay + "_" + Id_code_pro + "_" + dung_luong_file + "_" + fileName + "_" + ticks + extension_img);
@@ -408,6 +408,7 @@ namespace CMSCustomer.Controllers
                 log.WriteLine(DateTime.Now.ToString() + " " +
                             e.Message + " " + e.InnerException);
                 log.Close();
+                ModelState.AddModelError("", "Lưu dữ liệu không thành công");
             }
             return Create("");
         }
@@ -520,7 +521,7 @@ namespace CMSCustomer.Controllers
 
                             //Đặt tên file
                             // Tạo tên thư mục, giờ tạo, phút tạo, giây tạo 
-                            string gio_phut_giay = DateTime.Now.ToString("ddMMyyyyhhmmss"); 
+                            string gio_phut_giay = DateTime.Now.ToString("ddMMyyyyHHmmss"); 
                             string ticks = DateTime.Now.Ticks.ToString(); 
                             string extension_img = Path.GetExtension(Path.GetFileName(uploadfile.FileName)); 
                             string file_hinh = Server.MapPath("~/File/Manager/" + txtcode_provider + "/Hinh-Anh/" + gio_phut_giay + "_" + dung_luong_file + "_" + ticks + extension_img); 
@@ -593,7 +594,7 @@ namespace CMSCustomer.Controllers
 
                             //Đặt tên file
                             // Tạo tên thư mục, giờ tạo, phút tạo, giây tạo 
-                            string gio_phut_giay = DateTime.Now.ToString("ddMMyyyyhhmmss");
+                            string gio_phut_giay = DateTime.Now.ToString("ddMMyyyyHHmmss");
                             string ticks = DateTime.Now.Ticks.ToString();
                             string extension_img = Path.GetExtension(Path.GetFileName(uploadfile.FileName));
                             string file_hinh = Server.MapPath("~/File/Manager/" + txtcode_provider + "/Hinh-Anh/" + gio_phut_giay + "_" + dung_luong_file + "_" + ticks + extension_img);
@@ -659,7 +660,8 @@ namespace CMSCustomer.Controllers
                             e.Message + " " + e.InnerException);
                 log.Close();
             }
-            return Content("", "application/json");
+            Response.StatusCode = 500;
+            return Content("{\"error\":\"Tải ảnh lên không thành công\"}", "application/json");
 
         }
 

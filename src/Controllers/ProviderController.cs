@@ -146,7 +146,7 @@ namespace CMSCustomer.Controllers
                             double sizebyte = 0;
                             sizebyte += file_source.ContentLength;
                             var token = (int?)null;
-                            string datetime = String.Format("{0:ddMMyyyyhhmmss}", DateTime.Now);
+                            string datetime = String.Format("{0:ddMMyyyyHHmmss}", DateTime.Now);
                             string madinhdanh = DateTime.Now.Ticks.ToString();
                             string ext = Path.GetExtension(file_source.FileName);
                             var filesource = Server.MapPath("~/File/Manager/" +IDFloderGut + "/" +
@@ -223,7 +223,7 @@ namespace CMSCustomer.Controllers
                         double sizebyte = 0;
                         sizebyte += file_source.ContentLength;
                         var token = (int?)null;
-                        string datetime = String.Format("{0:ddMMyyyyhhmmss}", DateTime.Now);
+                        string datetime = String.Format("{0:ddMMyyyyHHmmss}", DateTime.Now);
                         string madinhdanh = DateTime.Now.Ticks.ToString();
                         string ext = Path.GetExtension(file_source.FileName);
                         var filesource = Server.MapPath("~/File/Manager/" + IDFloderGut + "/" + datetime + "_" + token + "_" + sizebyte + "_" + file2 + "_" + madinhdanh + ext);

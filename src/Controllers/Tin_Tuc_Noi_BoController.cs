@@ -89,7 +89,7 @@ namespace CMSCustomer.Controllers
                             var fileSize = 0.0;
                             fileSize += thumbnail.ContentLength;
                             string fileName = null;
-                            var datetime_create = DateTime.Now.ToString("ddMMyyyyhhmmss");
+                            var datetime_create = DateTime.Now.ToString("ddMMyyyyHHmmss");
                             var ticks = DateTime.Now.Ticks.ToString();
                             var extension = Path.GetExtension(thumbnail.FileName);
                             if (!Lib.LaTepAnh(thumbnail.FileName))
@@ -118,7 +118,7 @@ namespace CMSCustomer.Controllers
                             var fileSize = 0.0;
                             fileSize += thumbnail.ContentLength;
                             string fileName = null;
-                            var datetime_create = DateTime.Now.ToString("ddMMyyyyhhmmss");
+                            var datetime_create = DateTime.Now.ToString("ddMMyyyyHHmmss");
                             var ticks = DateTime.Now.Ticks.ToString();
                             var extension = Path.GetExtension(thumbnail.FileName);
                             if (!Lib.LaTepAnh(thumbnail.FileName))
@@ -212,7 +212,7 @@ namespace CMSCustomer.Controllers
                             var fileSize = 0.0;
                             fileSize += thumbnail.ContentLength;
                             string fileName = null;
-                            var datetime_create = DateTime.Now.ToString("ddMMyyyyhhmmss");
+                            var datetime_create = DateTime.Now.ToString("ddMMyyyyHHmmss");
                             var ticks = DateTime.Now.Ticks.ToString();
                             var extension = Path.GetExtension(thumbnail.FileName);
                             if (!Lib.LaTepAnh(thumbnail.FileName))
@@ -241,7 +241,7 @@ namespace CMSCustomer.Controllers
                             var fileSize = 0.0;
                             fileSize += thumbnail.ContentLength;
                             string fileName = null;
-                            var datetime_create = DateTime.Now.ToString("ddMMyyyyhhmmss");
+                            var datetime_create = DateTime.Now.ToString("ddMMyyyyHHmmss");
                             var ticks = DateTime.Now.Ticks.ToString();
                             var extension = Path.GetExtension(thumbnail.FileName);
                             if (!Lib.LaTepAnh(thumbnail.FileName))
