@@ -15,10 +15,10 @@ namespace CMSCustomer.Controllers
 
         public ActionResult Index(int? page)
         {
-            var source = _DBContext.Areas.Select((Area i) => i).ToList();
-            int num = 10;
-            int num2 = page ?? 1;
-            return View(source.ToPagedList(num2, num));
+            var source = _DBContext.Areas.Select(i => i).ToList();
+            int pageSize = 10;
+            int pageNumber = (page ?? 1);
+            return View(source.ToPagedList(pageNumber, pageSize));
         }
 
         public ActionResult Create()
@@ -52,17 +52,17 @@ namespace CMSCustomer.Controllers
             {
                 if (string.IsNullOrEmpty(collection["Name_Input"]))
                 {
-                    base.ModelState.AddModelError("Name", "Chưa nhập khu vực");
+                    ModelState.AddModelError("Name", "Chưa nhập khu vực");
                 }
                 if (!string.IsNullOrEmpty(collection["Name_Input"]) && collection["Name_Input"].Length > 225)
                 {
-                    base.ModelState.AddModelError("Name", "Nhập quá giới hạn ký tự 225");
+                    ModelState.AddModelError("Name", "Nhập quá giới hạn ký tự 225");
                 }
                 if (National_ID <= 0)
                 {
-                    base.ModelState.AddModelError("National_ID", "Chưa chọn quốc gia");
+                    ModelState.AddModelError("National_ID", "Chưa chọn quốc gia");
                 }
-                if (base.ModelState.IsValid)
+                if (ModelState.IsValid)
                 {
                     area.Name = collection["Name_Input"];
                     area.National_ID = National_ID;
@@ -77,7 +77,7 @@ namespace CMSCustomer.Controllers
                 StreamWriter streamWriter = new StreamWriter(path, append: true);
                 streamWriter.WriteLine(DateTime.Now.ToString() + " " + ex.Message + " " + ex.InnerException);
                 streamWriter.Close();
-                base.ModelState.AddModelError("", "Lưu dữ liệu không thành công");
+                ModelState.AddModelError("", "Lưu dữ liệu không thành công");
             }
             return Create();
         }
@@ -104,7 +104,7 @@ namespace CMSCustomer.Controllers
                 {
                     Text = item.Name,
                     Value = item.ID.ToString(),
-                    Selected = ((area.National != null && area.National.ID == item.ID) ? true : false)
+                    Selected = area.National != null && area.National.ID == item.ID
                 });
             }
             ViewBag.Select_National = list;
@@ -115,7 +115,7 @@ namespace CMSCustomer.Controllers
         [ValidateInput(false)]
         public ActionResult Edit(Area area, string textarea_main_content, FormCollection collection)
         {
-            if (base.ModelState.IsValid)
+            if (ModelState.IsValid)
             {
                 _DBContext.Entry(area).State = System.Data.Entity.EntityState.Modified;
                 area.Name = collection["Name_Input"];
@@ -139,7 +139,7 @@ namespace CMSCustomer.Controllers
         [ActionName("Delete")]
         public ActionResult DeleteConfirmed(int id)
         {
-            if (base.ModelState.IsValid)
+            if (ModelState.IsValid)
             {
                 Area entity = _DBContext.Areas.Find(id);
                 if (entity == null)

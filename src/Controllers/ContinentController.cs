@@ -15,10 +15,10 @@ namespace CMSCustomer.Controllers
 
         public ActionResult Index(int? page)
         {
-            List<Continent> source = _DBContext.Continents.Select((Continent i) => i).ToList();
-            int num = 10;
-            int num2 = page ?? 1;
-            return View(source.ToPagedList(num2, num));
+            List<Continent> source = _DBContext.Continents.Select(i => i).ToList();
+            int pageSize = 10;
+            int pageNumber = (page ?? 1);
+            return View(source.ToPagedList(pageNumber, pageSize));
         }
 
         public ActionResult Create()
@@ -34,13 +34,13 @@ namespace CMSCustomer.Controllers
             {
                 if (string.IsNullOrEmpty(collection["Name_Input"]))
                 {
-                    base.ModelState.AddModelError("Name", "Chưa nhập châu lục");
+                    ModelState.AddModelError("Name", "Chưa nhập châu lục");
                 }
                 if (!string.IsNullOrEmpty(collection["Name_Input"]) && collection["Name_Input"].Length > 225)
                 {
-                    base.ModelState.AddModelError("Name", "Nhập quá giới hạn ký tự 225");
+                    ModelState.AddModelError("Name", "Nhập quá giới hạn ký tự 225");
                 }
-                if (base.ModelState.IsValid)
+                if (ModelState.IsValid)
                 {
                     continent.Name = collection["Name_Input"];
                     continent.Thumbnail = collection["Thumbnail_Input"];
@@ -55,7 +55,7 @@ namespace CMSCustomer.Controllers
                 StreamWriter streamWriter = new StreamWriter(path, append: true);
                 streamWriter.WriteLine(DateTime.Now.ToString() + " " + ex.Message + " " + ex.InnerException);
                 streamWriter.Close();
-                base.ModelState.AddModelError("", "Lưu dữ liệu không thành công");
+                ModelState.AddModelError("", "Lưu dữ liệu không thành công");
             }
             return Create();
         }
@@ -74,7 +74,7 @@ namespace CMSCustomer.Controllers
         [ValidateInput(false)]
         public ActionResult Edit(Continent continent, string textarea_main_content, FormCollection collection)
         {
-            if (base.ModelState.IsValid)
+            if (ModelState.IsValid)
             {
                 _DBContext.Entry(continent).State = System.Data.Entity.EntityState.Modified;
                 continent.Name = collection["Name_Input"];
@@ -99,7 +99,7 @@ namespace CMSCustomer.Controllers
         [ActionName("Delete")]
         public ActionResult DeleteConfirmed(int id)
         {
-            if (base.ModelState.IsValid)
+            if (ModelState.IsValid)
             {
                 Continent entity = _DBContext.Continents.Find(id);
                 if (entity == null)

@@ -14,22 +14,22 @@ namespace CMSCustomer.Controllers
 
         public ActionResult Index(int? page)
         {
-            var source = _DBContext.Customers.Select((Customer i) => i).ToList();
-            int num = 10;
-            int num2 = page ?? 1;
-            return View(source.ToPagedList(num2, num));
+            var source = _DBContext.Customers.Select(i => i).ToList();
+            int pageSize = 10;
+            int pageNumber = (page ?? 1);
+            return View(source.ToPagedList(pageNumber, pageSize));
         }
 
         public JsonResult LayNation_TheoContient(int Id)
         {
-            var continients = _DBContext.Continents.Find(Id);
-            if (continients == null)
+            var continent = _DBContext.Continents.Find(Id);
+            if (continent == null)
             {
-                return base.Json(new SelectList(new National[0], "ID", "Name"), JsonRequestBehavior.AllowGet);
+                return Json(new SelectList(new National[0], "ID", "Name"), JsonRequestBehavior.AllowGet);
             }
-            var source = _DBContext.Nationals.Where((National q) => continients.ID == Id 
-            && continients.ID == q.Continent_ID);
-            return base.Json(new SelectList(source.ToArray(), "ID", "Name"), JsonRequestBehavior.AllowGet);
+            var source = _DBContext.Nationals.Where(q => continent.ID == Id 
+            && continent.ID == q.Continent_ID);
+            return Json(new SelectList(source.ToArray(), "ID", "Name"), JsonRequestBehavior.AllowGet);
         }
 
         public JsonResult LayKhuVuc_TheoQuocGia(int Id)
@@ -37,11 +37,11 @@ namespace CMSCustomer.Controllers
             National quocgia = _DBContext.Nationals.Find(Id);
             if (quocgia == null)
             {
-                return base.Json(new SelectList(new Area[0], "ID", "Name"), JsonRequestBehavior.AllowGet);
+                return Json(new SelectList(new Area[0], "ID", "Name"), JsonRequestBehavior.AllowGet);
             }
-            var source = _DBContext.Areas.Where((Area k) => quocgia.ID == Id 
+            var source = _DBContext.Areas.Where(k => quocgia.ID == Id 
             && quocgia.ID == k.National_ID);
-            return base.Json(new SelectList(source.ToArray(), "ID", "Name"), JsonRequestBehavior.AllowGet);
+            return Json(new SelectList(source.ToArray(), "ID", "Name"), JsonRequestBehavior.AllowGet);
         }
 
         public ActionResult Create()
@@ -64,24 +64,24 @@ namespace CMSCustomer.Controllers
                 });
             }
             ViewBag.Select_Contient = list;
-            var source2 = from i in _DBContext.TypeCustomers
-                          select i;
-            List<SelectListItem> list2 = new List<SelectListItem>();
-            list2.Add(new SelectListItem
+            var typeCustomers = from i in _DBContext.TypeCustomers
+                                select i;
+            List<SelectListItem> list_typecustomer = new List<SelectListItem>();
+            list_typecustomer.Add(new SelectListItem
             {
                 Text = "-- Chọn Loại Khách Hàng --",
                 Value = "0",
                 Selected = true
             });
-            foreach (TypeCustomer item2 in source2)
+            foreach (TypeCustomer typeCustomer in typeCustomers)
             {
-                list2.Add(new SelectListItem
+                list_typecustomer.Add(new SelectListItem
                 {
-                    Text = item2.Name,
-                    Value = item2.ID.ToString()
+                    Text = typeCustomer.Name,
+                    Value = typeCustomer.ID.ToString()
                 });
             }
-            ViewBag.Select_TypeCustomer = list2;
+            ViewBag.Select_TypeCustomer = list_typecustomer;
             return View();
         }
 
@@ -94,7 +94,7 @@ namespace CMSCustomer.Controllers
             double Total_Money,
             FormCollection collection)
         {
-            if (base.ModelState.IsValid)
+            if (ModelState.IsValid)
             {
                 customer.Thumbnail = collection["Thumbnail_Input"];
                 customer.FirstName = collection["FirstName_Input"];
@@ -136,7 +136,7 @@ namespace CMSCustomer.Controllers
             double Total_Money,
             FormCollection collection)
         {
-            if (base.ModelState.IsValid)
+            if (ModelState.IsValid)
             {
                 _DBContext.Entry(customer).State = System.Data.Entity.EntityState.Modified;
                 customer.Thumbnail = collection["Thumbnail_Input"];
