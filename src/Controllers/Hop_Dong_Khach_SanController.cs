@@ -127,7 +127,7 @@ namespace CMSCustomer.Controllers
                     fullPath = Path.Combine(root_path, getname_vn_to_en);
                     file.SaveAs(fullPath);
                     var fullSQL = "File/Manager/" + Get_ID_Provider + "/Hop-Dong/" + getname_vn_to_en2 + "_" + time_name + extension;
-                    hop_dong_khach_san.Tap_Tin_Hop_Dong = fullSQL.ToString();
+                    hop_dong_khach_san.Tap_Tin_Hop_Dong = fullSQL;
                 }
             }
 

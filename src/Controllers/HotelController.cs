@@ -329,7 +329,7 @@ namespace CMSCustomer.Controllers
                                 // 4. Luu vào db
                                 var img_luu_db = "File/Manager/" + pathname + "/" + gio_phut_giay + "_" + Id_code_pro + "_" + dung_luong_file + "_" + fileName + "_" + ticks + extension_img;
                                 // Gán vào thumbnail
-                                hotel.Thumbnail = img_luu_db.ToString();
+                                hotel.Thumbnail = img_luu_db;
                             }
                         }
 
@@ -360,7 +360,7 @@ namespace CMSCustomer.Controllers
                                 // 4. Luu vào db
                                 var img_luu_db = "File/Manager/" + pathname + "/" + gio_phut_giay + "_" + Id_code_pro + "_" + dung_luong_file + "_" + fileName + "_" + ticks + extension_img;
                                 // Gán vào Logo
-                                hotel.Logo_Hotel = img_luu_db.ToString();
+                                hotel.Logo_Hotel = img_luu_db;
                             }
                         }
 
@@ -386,8 +386,8 @@ namespace CMSCustomer.Controllers
                     hotel.Room_Double = collection["Double_Room"];
                     hotel.Best_Price = collection["gia_cao_nhat"];
                     hotel.Lowest_Price = collection["gia_thap_nhat"];
-                    hotel.Rating = int.Parse(Rating.ToString());
-                    hotel.Area_ID = int.Parse(Area_ID.ToString());
+                    hotel.Rating = Rating;
+                    hotel.Area_ID = Area_ID;
                     hotel.Content_Provider = collection["Content_Provider_Input"];
                     hotel.Code_Provider = pathname;
                     var user_add = KiemTraTaiKhoan();
@@ -536,7 +536,7 @@ namespace CMSCustomer.Controllers
                             ketqua.NAME = ghep_ten_img; 
                             // Đua tên hình ảnh 
                             var img_luu_db = "File/Manager/" + txtcode_provider + "/Hinh-Anh/" + gio_phut_giay + "_" + dung_luong_file + "_" + ticks + extension_img; 
-                            ketqua.All_File = img_luu_db.ToString(); 
+                            ketqua.All_File = img_luu_db; 
                         
                             // Đưa dung lượng file vào db 
                             if (uploadfile.ContentLength > (1024 * 1024 * 1024)) 
@@ -609,7 +609,7 @@ namespace CMSCustomer.Controllers
                             ketqua.NAME = ghep_ten_img;
                             // Đua tên hình ảnh 
                             var img_luu_db = "File/Manager/" + txtcode_provider + "/Hinh-Anh/" + gio_phut_giay + "_" + dung_luong_file + "_" + ticks + extension_img;
-                            ketqua.All_File = img_luu_db.ToString();
+                            ketqua.All_File = img_luu_db;
 
                             // Đưa dung lượng file vào db
                             if (uploadfile.ContentLength > (1024 * 1024 * 1024))

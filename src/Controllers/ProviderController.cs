@@ -126,7 +126,7 @@ namespace CMSCustomer.Controllers
                     {
                         //Thiết lập quyền sửa đổi cho tài khoản hiện tại vào thư mục
                         var sid = System.Security.Principal.WindowsIdentity.GetCurrent().User;
-                        var account = (System.Security.Principal.NTAccount)sid.Translate(typeof(System.Security.Principal.NTAccount));
+                        var account = sid.Translate(typeof(System.Security.Principal.NTAccount));
     
                         DirectoryInfo dInfo = new DirectoryInfo(targetFolder);
                         var dSecurity = dInfo.GetAccessControl();
@@ -157,7 +157,7 @@ namespace CMSCustomer.Controllers
                             //Lưu tệp tin
                             file_source.SaveAs(target_input);
                             string fileTull = "File/Manager/" + IDFloderGut + "/" + datetime + "_" + token + "_" + sizebyte + "_" + file2 + "_" + madinhdanh + ext;
-                            provider.Thumbnail = fileTull.ToString();
+                            provider.Thumbnail = fileTull;
                         }
                     }
                 }
@@ -169,9 +169,9 @@ namespace CMSCustomer.Controllers
                 provider.Fax = collection["Fax_Input"];
                 provider.KeyPerson = collection["KeyPerson_Input"];
                 provider.Mobile = collection["Mobile_Input"];
-                provider.Rating = int.Parse(Rating.ToString());
-                provider.Area_ID = int.Parse(Area_ID.ToString());
-                provider.TypeProvider_ID = int.Parse(TypeProvider_ID.ToString());
+                provider.Rating = Rating;
+                provider.Area_ID = Area_ID;
+                provider.TypeProvider_ID = TypeProvider_ID;
                 provider.Content_Provider = collection["Content_Provider_Input"];
                 provider.Code_Provider = IDFloderGut;
                 _DBContext.Providers.Add(provider);
@@ -233,7 +233,7 @@ namespace CMSCustomer.Controllers
                         //Lưu tệp tin
                         file_source.SaveAs(target_input);
                         string fileTull = "File/Manager/" + IDFloderGut + "/" + datetime + "_" + token + "_" + sizebyte + "_" + file2 + "_" + madinhdanh + ext;
-                        provider.Thumbnail = fileTull.ToString();
+                        provider.Thumbnail = fileTull;
                     }
                 }
                 provider.Slug_Provider = function_core.ConvertVNtoEN(collection["Name_Input"]);
@@ -245,9 +245,9 @@ namespace CMSCustomer.Controllers
                 provider.Fax = collection["Fax_Input"];
                 provider.KeyPerson = collection["KeyPerson_Input"];
                 provider.Mobile = collection["Mobile_Input"];
-                provider.Rating = int.Parse(Rating.ToString());
-                provider.Area_ID = int.Parse(Area_ID.ToString());
-                provider.TypeProvider_ID = int.Parse(TypeProvider_ID.ToString());
+                provider.Rating = Rating;
+                provider.Area_ID = Area_ID;
+                provider.TypeProvider_ID = TypeProvider_ID;
                 provider.Content_Provider = collection["Content_Provider_Input"];
                 _DBContext.SaveChanges();
                 return RedirectToAction("Index");

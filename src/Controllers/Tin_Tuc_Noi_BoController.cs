@@ -102,7 +102,7 @@ namespace CMSCustomer.Controllers
                             thumbnail.SaveAs(urlPath);
                             string Thumbnail;
                             Thumbnail = "File/Manager/Tin_Tuc/" + strDate + @"/" + datetime_create + "_" + fileName + "_" + fileSize + "_" + fileName_n + "_" + ticks + extension;
-                            tin_tuc_noi_bo.Anh_Dai_Dien = Thumbnail.ToString();
+                            tin_tuc_noi_bo.Anh_Dai_Dien = Thumbnail;
                         }
                     }
                 }
@@ -131,7 +131,7 @@ namespace CMSCustomer.Controllers
                             thumbnail.SaveAs(urlPath);
                             string Thumbnail;
                             Thumbnail = "File/Manager/Tin_Tuc/" + strDate + @"/" + datetime_create + "_" + fileName + "_" + fileSize + "_" + fileName_n + "_" + ticks + extension;
-                            tin_tuc_noi_bo.Anh_Dai_Dien = Thumbnail.ToString();
+                            tin_tuc_noi_bo.Anh_Dai_Dien = Thumbnail;
                         }
                     }
                 }
@@ -225,7 +225,7 @@ namespace CMSCustomer.Controllers
                             thumbnail.SaveAs(urlPath);
                             string Thumbnail;
                             Thumbnail = "File/Manager/Tin_Tuc/" + strDate + @"/" + datetime_create + "_" + fileName + "_" + fileSize + "_" + fileName_n + "_" + ticks + extension;
-                            tin_tuc_noi_bo.Anh_Dai_Dien = Thumbnail.ToString();
+                            tin_tuc_noi_bo.Anh_Dai_Dien = Thumbnail;
                         }
                     }
                 }
@@ -254,7 +254,7 @@ namespace CMSCustomer.Controllers
                             thumbnail.SaveAs(urlPath);
                             string Thumbnail;
                             Thumbnail = "File/Manager/Tin_Tuc/" + strDate + @"/" + datetime_create + "_" + fileName + "_" + fileSize + "_" + fileName_n + "_" + ticks + extension;
-                            tin_tuc_noi_bo.Anh_Dai_Dien = Thumbnail.ToString();
+                            tin_tuc_noi_bo.Anh_Dai_Dien = Thumbnail;
                         }
                     }
                 }
