@@ -41,9 +41,9 @@ namespace CMSCustomer.Controllers
             {
                 return Json(new SelectList(new National[0], "ID", "Name"), JsonRequestBehavior.AllowGet);
             }
-            var years = _DBContext.Nationals.Where(q => chauluc.ID == Id && chauluc.ID == q.Continent_ID);
-            var selectYears = new SelectList(years.ToArray(), "ID", "Name");
-            return Json(selectYears, JsonRequestBehavior.AllowGet);
+            var nationals = _DBContext.Nationals.Where(q => chauluc.ID == Id && chauluc.ID == q.Continent_ID);
+            var selectNationals = new SelectList(nationals.ToArray(), "ID", "Name");
+            return Json(selectNationals, JsonRequestBehavior.AllowGet);
         }
 
         public JsonResult LayKhuVuc_TheoQuocGia(int Id)

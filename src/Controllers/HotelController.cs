@@ -438,15 +438,15 @@ namespace CMSCustomer.Controllers
             var taikhoan = KiemTraTaiKhoan();
             if (taikhoan != "")
             {
-                string id_hotel_nhap = "";
+                string ten_hotel_nhap = "";
                 var id_nhap = _DBContext.Hotels.Where(i => i.User.Name_User == taikhoan).OrderByDescending(i => i.ID).Take(1);
                 var list = id_nhap.ToList();
                 for (int i = 0; i < list.Count; i++)
                 {
-                    id_hotel_nhap += list[i].Name.ToString();
+                    ten_hotel_nhap += list[i].Name.ToString();
                 }
 
-                ViewBag.GETNAME = id_hotel_nhap;
+                ViewBag.GETNAME = ten_hotel_nhap;
             }
             return PartialView("Hotel/_Partial_GetName");
 
@@ -458,14 +458,14 @@ namespace CMSCustomer.Controllers
             var taikhoan = KiemTraTaiKhoan();
             if (taikhoan != "")
             {
-                string id_hotel_nhap = "";
+                string code_hotel_nhap = "";
                 var id_nhap = _DBContext.Hotels.Where(i => i.User.Name_User == taikhoan).OrderByDescending(i => i.ID).Take(1);
                 var list = id_nhap.ToList();
                 for (int i = 0; i < list.Count; i++)
                 {
-                    id_hotel_nhap += list[i].Code_Provider.ToString();
+                    code_hotel_nhap += list[i].Code_Provider.ToString();
                 }
-                ViewBag.CODEPRO = id_hotel_nhap;
+                ViewBag.CODEPRO = code_hotel_nhap;
             }
             return PartialView("Hotel/_Partial_GetCode");
 

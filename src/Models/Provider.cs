@@ -13,9 +13,9 @@ namespace CMSCustomer.Models
     [Table("Providers")]
     public class Provider
     {
-        private int _providerIds;
-        private string _codeProviders;
-        private string _slugProviders;
+        private int _providerId;
+        private string _codeProvider;
+        private string _slugProvider;
         private string _name;
         private string _thumbnail;
         private string _address;
@@ -25,13 +25,13 @@ namespace CMSCustomer.Models
         private string _keyPerson;
         private string _mobile;
         private int _rating;
-        private string _contentProviders;
+        private string _contentProvider;
         private int _areaId;
         private Area _area;
         private int _typeProviderId;
         private TypeProvider _typeProvider;
 
-        private int _memberId;
+        private int _userId;
         private User _user;
 
         /// <summary>
@@ -39,17 +39,17 @@ namespace CMSCustomer.Models
         /// provider keeps zero until SaveChanges.
         /// </summary>
         [Display(Name = "ID"), Key]
-        public int ID{ get { return _providerIds; } set{ _providerIds = value; } }
+        public int ID{ get { return _providerId; } set{ _providerId = value; } }
 
         /// <summary>
         /// MaxLength(255) feeds both the column size and model validation, so longer input fails
         /// validation before it reaches the database.
         /// </summary>
         [MaxLength(255), Display(Name = "Mã")]
-        public string Code_Provider{ get { return _codeProviders; } set { _codeProviders = value; } }
+        public string Code_Provider{ get { return _codeProvider; } set { _codeProvider = value; } }
 
         [MaxLength(255), Display(Name = "Slug")]
-        public string Slug_Provider{ get { return _slugProviders; } set { _slugProviders = value; } }
+        public string Slug_Provider{ get { return _slugProvider; } set { _slugProvider = value; } }
 
         [MaxLength(255), Display(Name = "Name")]
         public string Name { get { return _name; } set { _name = value; } }
@@ -86,7 +86,7 @@ namespace CMSCustomer.Models
         public int Rating { get { return _rating; } set { _rating = value; } }
 
         [Display(Name = "Content")]
-        public string Content_Provider { get { return _contentProviders; } set { _contentProviders = value; } }
+        public string Content_Provider { get { return _contentProvider; } set { _contentProvider = value; } }
 
         /// <summary>
         /// ForeignKey names the navigation property below; renaming either one breaks the mapping.
@@ -106,12 +106,11 @@ namespace CMSCustomer.Models
         public virtual TypeProvider TypeProvider { get { return _typeProvider; } set { _typeProvider = value; } }
 
         /// <summary>
-        /// ID_User is stored in _memberId but points at User rather than Member, so it must hold a
-        /// User key.
+        /// ID_User points at User, so it must hold a User key.
         /// </summary>
         [Display(Name = "ForeignKey User")]
         [ForeignKey("User")]
-        public int ID_User { get { return _memberId; } set { _memberId = value; } }
+        public int ID_User { get { return _userId; } set { _userId = value; } }
         public virtual User User { get { return _user; } set { _user = value; } }
     }
 }

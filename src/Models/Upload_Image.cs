@@ -13,7 +13,7 @@ namespace CMSCustomer.Models
         private int _uploadImageId, _memberId, _hotelId;
         private Hotel _hotel;
         private string _fileUpload;
-        private string _fileNames, _typeFile, _sizeFile;
+        private string _fileName, _typeFile, _sizeFile;
 
         [Display(Name = "ID_Upload_Files"), Key]
         public int ID_Upload_File { get { return _uploadImageId; } set { _uploadImageId = value; } }
@@ -37,7 +37,7 @@ namespace CMSCustomer.Models
         [Display(Name = "All File")]
         public string All_File{ get { return _fileUpload; } set { _fileUpload = value; } }
 
-        public string NAME { get { return _fileNames; } set { _fileNames = value; } }
+        public string NAME { get { return _fileName; } set { _fileName = value; } }
 
         public string TYPE { get { return _typeFile; } set { _typeFile = value; } }
 
